@@ -5,6 +5,9 @@ public class Wars_GlobalGunData : MonoBehaviour {
 	public string gunName;
 	public int gunID;
 	public int gunType;
+	public static class GUNTYPE {
+		public const int SHIP_CANNON = 0, SS_TORPEDO = 4, AA_GUN = 3, AA_MACHINEGUN = 5;
+	}
 	/// <summary>
 	/// Gun type 0 = Main, 1 = Secondary, 2 = AA, 3 = Torpedo
 	/// </summary>

@@ -552,9 +552,9 @@ public partial class Wars_MenuFunction : Wars_SceneElements
         this.modPanel.weaponPage = page;
 
         Wars_ShipLocalValue shipSet = docks[use].data;
-        this.modPanel.displacement = this.docks[use].displacement;
+        this.modPanel.displacement = docks[use].displacement;
 
-        this.modPanel.displaceText.text = dialogue.sentence[96] + " : " + this.modPanel.displacement.ToString() + " / " + this.docks[use].data.shipData.shipData[0].maxDisplace.ToString();
+        this.modPanel.displaceText.text = dialogue.sentence[96] + " : " + this.modPanel.displacement.ToString() + " / " + docks[use].data.shipData.shipData[0].maxDisplace.ToString();
 
         int num = ((page + 1) * 8 <= 20) ? (page + 1) * 8 : 20;
         for (int i = page * 8; i < num; i++)
@@ -656,9 +656,9 @@ public partial class Wars_MenuFunction : Wars_SceneElements
         this.modPanel.weaponPage = page;
 
         Wars_ShipLocalValue shipSet = docks[use].data;
-        this.modPanel.displacement = this.docks[use].displacement;
+        this.modPanel.displacement = docks[use].displacement;
 
-        this.modPanel.displaceText.text = dialogue.sentence[96] + " : " + this.modPanel.displacement.ToString() + " / " + this.docks[use].data.shipData.shipData[0].maxDisplace.ToString();
+        this.modPanel.displaceText.text = dialogue.sentence[96] + " : " + this.modPanel.displacement.ToString() + " / " + docks[use].data.shipData.shipData[0].maxDisplace.ToString();
 
         int num = ((page + 1) * 8 <= 20) ? (page + 1) * 8 : 20;
         for (int i = page * 8; i < num; i++)

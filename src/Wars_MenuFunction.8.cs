@@ -458,14 +458,14 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 		
 		// Dock ownership only grows here. Docks at or beyond the new count are never set back to
 		// unowned.
-		if(this.dockOwned != dockOwned){
+		if(Wars_SceneElements.dockOwned != dockOwned){
 			for(int i = 0; i < docks.Length; i++){
 				if(i < dockOwned){
 					docks[i].owned = true;
 				}
 			}
 			
-			this.dockOwned = dockOwned;
+			Wars_SceneElements.dockOwned = dockOwned;
 			ListPlayerShip(shipListStart);
 		}
 		

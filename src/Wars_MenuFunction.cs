@@ -14,7 +14,6 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 	public Transform camTrans;
 	public Transform[] dockPos;
 	
-	public PLAYERDOCK[] docks;
 	public NationPanel nationPanel;
 	public ShipModificationPanel modPanel;	
 	public Texture[] slotNumber;
@@ -60,12 +59,10 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 
 	private Wars_ResourcePath paths;
 	
-	public int dockUse = -1;
 	private string nameEnterd = string.Empty;
 	private int moneyN;
 	private int moneyG;
 	private int pTime;
-	private int dockOwned;
 	private PLAYERDOCK modifyDock;
 
 	private Wars_GlobalGunData[] gunData;

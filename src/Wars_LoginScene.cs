@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Wars_LoginScene : Wars_SceneElements {
+	public static bool CheckName ( string name ) {
+		return true;
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Wars_TechTree : MonoBehaviour {
+	public void LoadTechTree ( int nation ) {
+	}
+}
