@@ -8,6 +8,7 @@ public class Wars_LanguageData : MonoBehaviour {
 	//Text
 	public string language;              //EN, ZH, JP or RU
 	public string[] sentence;
+	public string[] message;              //message box texts, by box number
 	public string[] shipName;            //indexed by ship id
 	public string[] officers;            //officer names and lines
 	public string[] loadScreen;          //loading screen textures

@@ -183,7 +183,7 @@ public class Wars_SceneElements : MonoBehaviour {
 	public void ShowMessageBox ( int n, int type ) {
 		string extra = messageBuffer.Count > 0 && messageBuffer[0].message == n ? messageBuffer[0].extra : string.Empty;
 		messBoxBg.gameObject.SetActive ( true );
-		messText.text = dialogue.sentence[n].Replace ( "\\n", "\n" ) + extra;
+		messText.text = dialogue.message[n].Replace ( "\\n", "\n" ) + extra;
 		messButton[0].gameObject.SetActive ( type >= 2 );
 		messButton[1].gameObject.SetActive ( type == 3 );
 	}
