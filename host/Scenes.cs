@@ -13,7 +13,7 @@ namespace WarsHost
 	{
 		// The arguments after the scene name on the command line.
 		public static string[] Args = new string[0];
-		static readonly Dictionary<string, Action> builders = new Dictionary<string, Action> { ["Logo"] = Logo };
+		static readonly Dictionary<string, Action> builders = new Dictionary<string, Action> { ["Logo"] = Logo, ["Menu"] = Menu };
 		// Extra lines for the host's show command, added by the scenes.
 		static readonly List<Func<IEnumerable<string>>> shows = new List<Func<IEnumerable<string>>>();
 		static int cell;
@@ -97,7 +97,7 @@ namespace WarsHost
 			sizes ??= new Dictionary<string, int>();
 			foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
-				if (f.IsInitOnly || f.DeclaringType.Namespace == "UnityEngine") continue;
+				if (f.IsInitOnly || f.IsDefined(typeof(HideInInspector)) || f.DeclaringType.Namespace == "UnityEngine") continue;
 				Type t = f.FieldType;
 				object v = f.GetValue(target);
 				if (t.IsArray)

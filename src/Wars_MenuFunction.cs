@@ -158,7 +158,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 		paths = GameObject.FindWithTag ("DataPath").GetComponent<Wars_ResourcePath> ();
 		bulletData = new Wars_BulletData[paths.bulletData.Length];
 		for (int i = 0; i < bulletData.Length; i++) {
-			bulletData [i] = Resources.Load (paths.bulletData[i]) as Wars_BulletData;
+			bulletData [i] = Resources.Load<Wars_BulletData> (paths.bulletData[i]);
 		}
 		
 		gunData = new Wars_GlobalGunData[paths.gunData.Length];
@@ -166,7 +166,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 			// If a gun asset fails to load, the index is logged and the rest of Awake is skipped,
 			// so the ship data, docks and labels after this loop are never set up.
 			try {
-				gunData [i] = Resources.Load (paths.gunData [i]) as Wars_GlobalGunData;
+				gunData [i] = Resources.Load<Wars_GlobalGunData> (paths.gunData [i]);
 				gunData [i].gunID = i;
 			} catch {
 				Debug.Log (i);
@@ -184,7 +184,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 		
 		shipData = new Wars_ObjectData[paths.shipData.Length];
 		for (int i = 0; i < shipData.Length; i++) {
-			shipData [i] = Resources.Load (paths.shipData [i]) as Wars_ObjectData;
+			shipData [i] = Resources.Load<Wars_ObjectData> (paths.shipData [i]);
 			// Ship names are taken by the same index as the ship data paths, so the two lists must
 			// stay in the same order.
 			shipData[i].objectName = dialogue.shipName[i];
@@ -203,6 +203,9 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 		// Fifty dock objects are created up front so that any restored index can be written to
 		// without a null check.
 		docks = new PLAYERDOCK[50];
+		// The dock state is shared by the menu's parts, so each menu starts it afresh.
+		dockUse = -1;
+		dockOwned = 0;
 		for (int i = 0; i < docks.Length; i++) {
 			docks[i] = new PLAYERDOCK();
 		}
