@@ -132,9 +132,14 @@ namespace WarsHost
 			GameObject cam = Obj("MainCamera", menu.camTrans, typeof(Camera));
 			cam.tag = "MainCamera";
 			menu.dockPos = new[] { Obj("DockStore", t).transform, Obj("DockShow", t).transform };
+			// The tech tree: buttons 0 close, 1-7 nations; eight ship slots.
 			menu.techTree = Inactive("TechTree", t);
-			menu.techTree.AddComponent<Wars_TechTree>();
-			menu.settingBoard = Obj("SettingBoard", t, typeof(Wars_Settings)).GetComponent<Wars_Settings>();
+			Wars_TechTree tree = menu.techTree.AddComponent<Wars_TechTree>();
+			tree.slots = Enumerable.Range(0, 8).Select(i => Slot("TreeShip" + i, menu.techTree.transform)).ToArray();
+			Fill(tree, menu.techTree.transform, new Dictionary<string, int> { ["clickButton"] = 8 });
+			// The settings board: button 0 closes, 1-18 lower and raise the nine settings, 19-40 rebind the keys.
+			menu.settingBoard = Inactive("SettingBoard", t).AddComponent<Wars_Settings>();
+			Fill(menu.settingBoard, menu.settingBoard.transform, new Dictionary<string, int> { ["textUse"] = 31, ["clickButton"] = 41 });
 
 			var sizes = new Dictionary<string, int>
 			{

@@ -99,7 +99,7 @@ public class Wars_SceneElements : MonoBehaviour {
 
 	//The buttons that take the mouse: only the message box's while a box is open.
 	Wars_MenuButtons ButtonAt ( Vector3 pos, out int type, out int number ) {
-		bool boxOpen = messBoxBg != null && messBoxBg.gameObject.activeInHierarchy;
+		bool boxOpen = messageBuffer.Count > 0 && messBoxBg.gameObject.activeInHierarchy;
 		Wars_MenuButtons[] buttons = boxOpen ? messButton : clickButton;
 		type = boxOpen ? 1 : 3;
 		number = -1;
