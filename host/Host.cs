@@ -1,4 +1,4 @@
-// The host's commands: frames, click, key, keydown, keyup, type, rpc, disconnect and show.
+// The host's commands: frames, click, key, keydown, keyup, type, mouse, rpc, state, disconnect and show.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -53,8 +53,16 @@ namespace WarsHost
 				case "keyup": KeyUp(Key(w[1])); break;
 				case "type": GUI.Type(line.Substring(line.IndexOf("type", StringComparison.Ordinal) + 4).TrimStart()); Frame(); break;
 				case "rpc":
-					int n = GameServer.Send(w[1], w.Skip(2).Cast<object>().ToArray());
+					// NAME@ID delivers only to the network view with that id.
+					string[] nv = w[1].Split('@');
+					object[] args = w.Skip(2).Cast<object>().ToArray();
+					int n = nv.Length > 1 ? Network.Deliver(nv[0], args, int.Parse(nv[1])) : GameServer.Send(w[1], args);
 					if (n == 0) Engine.Output("no [RPC] method " + w[1] + " in this scene");
+					Frame();
+					break;
+				case "mouse": Input.mousePosition = new Vector3(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture), 0); Frame(); break;
+				case "state":
+					if (Network.DeliverState(int.Parse(w[1]), w.Skip(2).Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray()) == 0) Engine.Output("no network view " + w[1]);
 					Frame();
 					break;
 				case "disconnect": Network.Drop(NetworkDisconnection.LostConnection); Frame(); break;

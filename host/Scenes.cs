@@ -13,7 +13,7 @@ namespace WarsHost
 	{
 		// The arguments after the scene name on the command line.
 		public static string[] Args = new string[0];
-		static readonly Dictionary<string, Action> builders = new Dictionary<string, Action> { ["Logo"] = Logo };
+		static readonly Dictionary<string, Action> builders = new Dictionary<string, Action> { ["Logo"] = Logo, ["BattleMap01"] = BattleMap01 };
 		// Extra lines for the host's show command, added by the scenes.
 		static readonly List<Func<IEnumerable<string>>> shows = new List<Func<IEnumerable<string>>>();
 		static int cell;

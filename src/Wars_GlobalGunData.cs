@@ -6,10 +6,10 @@ public class Wars_GlobalGunData : MonoBehaviour {
 	public int gunID;
 	public int gunType;
 	public static class GUNTYPE {
-		public const int SHIP_CANNON = 0, SS_TORPEDO = 4, AA_GUN = 3, AA_MACHINEGUN = 5;
+		public const int SHIP_CANNON = 0, TORPEDO = 1, DEPTH_CHARGE = 2, AA_GUN = 3, SS_TORPEDO = 4, AA_MACHINEGUN = 5;
 	}
 	/// <summary>
-	/// Gun type 0 = Main, 1 = Secondary, 2 = AA, 3 = Torpedo
+	/// Gun type: one of GUNTYPE (0 = cannon, 1 = torpedo, 2 = depth charge, 3 and 5 = AA, 4 = submarine torpedo)
 	/// </summary>
 
 	public int nation;

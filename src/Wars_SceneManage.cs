@@ -163,9 +163,9 @@ public class Wars_SceneManage : MonoBehaviour {
 			SetStageCondition(dialogue.condition,missionData.multiPlayMatch[dialogue.match].mapUse,missionData.multiPlayMatch[dialogue.match].origin[0],missionData.multiPlayMatch[dialogue.match].origin[1]);
 			networkView.RPC("PlayerBattleSceneLoaded",RPCMode.Server,dialogue.room,dialogue.number);
 
-			// Picks the path index only from the count of bgmUse, not from its entries.
-			bgms[0].clip = Resources.Load<AudioClip>(path.bgmPath[UnityEngine.Random.Range(0,missionData.multiPlayMatch[dialogue.match].bgmUse.Length)]);
-			bgms[1].clip = Resources.Load<AudioClip>(path.bgmPath[UnityEngine.Random.Range(0,missionData.multiPlayMatch[dialogue.match].attBGM.Length)]);
+			// Picks one of the match's entries of bgmUse and of attBGM.
+			bgms[0].clip = Resources.Load<AudioClip>(path.bgmPath[missionData.multiPlayMatch[dialogue.match].bgmUse[UnityEngine.Random.Range(0,missionData.multiPlayMatch[dialogue.match].bgmUse.Length)]]);
+			bgms[1].clip = Resources.Load<AudioClip>(path.bgmPath[missionData.multiPlayMatch[dialogue.match].attBGM[UnityEngine.Random.Range(0,missionData.multiPlayMatch[dialogue.match].attBGM.Length)]]);
 		}else{
 			//單人遊戲，天氣模式，任務設定；執行命令
 			teamA = new List<Wars_ShipLocalValue>(0);
@@ -724,7 +724,7 @@ public class Wars_SceneManage : MonoBehaviour {
 		playerObj[objNum].gameObject.name = "PlayerQuited";
 	}
 
-	[RPC]void PlayerShipBattleSunk(int p){
+	[RPC]public void PlayerShipBattleSunk(int p){
 		int objNum = toObjNum.IndexOf(p);
 		if(objNum == -1){
 			return;
@@ -776,7 +776,7 @@ public class Wars_SceneManage : MonoBehaviour {
 		}
 	}
 
-	[RPC]void PlayerBattleStatusUpdate(int deckf,int deckm,int deckr,int blf,int blm,int blr,int brf,int brm,int brr,int hp,int s,int p){
+	[RPC]public void PlayerBattleStatusUpdate(int deckf,int deckm,int deckr,int blf,int blm,int blr,int brf,int brm,int brr,int hp,int s,int p){
 		BattleStatus buffer = new BattleStatus(deckf,deckm,deckr,blf,blm,blr,brf,brm,brr,hp,s,p);
 		if(!ApplyStatusToShip(buffer)){
 			shipStatus.Add(buffer);

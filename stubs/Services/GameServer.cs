@@ -8,10 +8,14 @@ using UnityEngine;
 public static class GameServer
 {
 	public static readonly List<(string name, object[] args)> Received = new List<(string, object[])>();
+	// The last state that each of the client's network views sent, by view id (not printed).
+	public static readonly Dictionary<int, List<object>> States = new Dictionary<int, List<object>>();
 
 	public static void Start()
 	{
 		Received.Clear();
+		States.Clear();
+		Network.StateSent = (view, data) => States[view.viewID.id] = data;
 		Network.ServerReceive = (view, name, args) =>
 		{
 			Received.Add((name, args));

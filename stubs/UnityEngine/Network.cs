@@ -1,7 +1,9 @@
 // Engine stand-in: legacy networking. Network.Connect reaches only the in-process game-server
 // stand-in (whatever address the code names); an RPC sent to RPCMode.Server goes to
 // Network.ServerReceive, and Network.Deliver hands the server's call to the client's [RPC]
-// methods, converting the arguments to the types that each method declares.
+// methods, converting the arguments to the types that each method declares. A network view whose
+// id this client allocated sends its observed state each frame (OnSerializeNetworkView, writing);
+// Network.DeliverState hands the server's state for a view to its observed component (reading).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -28,6 +30,7 @@ namespace UnityEngine
 	{
 		public int id;
 		public static NetworkViewID unassigned => new NetworkViewID();
+		public bool isMine => Network.allocated.Contains(id);
 		public override string ToString() => "ViewID " + id;
 		public static bool operator ==(NetworkViewID a, NetworkViewID b) => a.id == b.id;
 		public static bool operator !=(NetworkViewID a, NetworkViewID b) => a.id != b.id;
@@ -85,9 +88,12 @@ namespace UnityEngine
 		public static int sendRate = 15;
 		public static string connectedAddress;
 		static int nextViewID = 1;
+		internal static readonly HashSet<int> allocated = new HashSet<int>();
+		// The game-server stand-in: receives the state that each of this client's views sends.
+		public static Action<NetworkView, List<object>> StateSent;
 		static readonly Queue<(string msg, object arg)> events = new Queue<(string, object)>();
 
-		internal static void Reset() { peerType = NetworkPeerType.Disconnected; events.Clear(); nextViewID = 1; connectedAddress = null; }
+		internal static void Reset() { peerType = NetworkPeerType.Disconnected; events.Clear(); nextViewID = 1; allocated.Clear(); connectedAddress = null; }
 
 		// The address is only recorded: the connection is made to the in-process stand-in.
 		public static NetworkConnectionError Connect(string ip, int port, string password = "")
@@ -107,12 +113,20 @@ namespace UnityEngine
 			peerType = NetworkPeerType.Disconnected;
 			events.Enqueue(("OnDisconnectedFromServer", how));
 		}
-		public static NetworkViewID AllocateViewID() => new NetworkViewID { id = nextViewID++ };
+		public static NetworkViewID AllocateViewID() { allocated.Add(nextViewID); return new NetworkViewID { id = nextViewID++ }; }
 		public static void SetSendingEnabled(int group, bool enabled) { }
 		public static bool isMessageQueueRunning = true;
 
 		internal static void Step()
 		{
+			if (peerType == NetworkPeerType.Client)
+				foreach (NetworkView v in Views())
+					if (v.viewID.isMine && v.stateSynchronization != NetworkStateSynchronization.Off)
+					{
+						var stream = new BitStream(true);
+						Engine.Call(v.observed, "OnSerializeNetworkView", stream, new NetworkMessageInfo { timestamp = time, networkView = v });
+						StateSent?.Invoke(v, stream.Data);
+					}
 			while (events.Count > 0)
 			{
 				var (msg, arg) = events.Dequeue();
@@ -121,6 +135,21 @@ namespace UnityEngine
 					if (g.activeInHierarchy)
 						foreach (MonoBehaviour m in g.GetComponents<MonoBehaviour>()) Engine.Call(m, msg, arg);
 			}
+		}
+
+		static IEnumerable<NetworkView> Views() =>
+			Engine.Objects.ToArray().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<NetworkView>()).Where(v => v != null && v.enabled && v.observed != null);
+
+		// The server sends the state of view ID (floats, in the order the observed component reads them).
+		public static int DeliverState(int viewID, float[] values)
+		{
+			int n = 0;
+			foreach (NetworkView v in Views().Where(v => v.viewID.id == viewID).ToArray())
+			{
+				Engine.Call(v.observed, "OnSerializeNetworkView", new BitStream(false, values.Cast<object>().ToList()), new NetworkMessageInfo { timestamp = time, networkView = v });
+				n++;
+			}
+			return n;
 		}
 
 		// Delivers the server's call NAME to every [RPC] method of that name on objects with a

@@ -1,5 +1,7 @@
 // Engine stand-in: a little rigidbody physics (forces, velocity, gravity, drag, constraints),
-// run once a frame from the frame loop.
+// run once a frame from the frame loop, with contacts: a body's own collider, taken as a sphere of
+// its radius, against the other enabled colliders, taken as boxes, gets OnCollisionEnter when a
+// contact begins and OnTriggerStay while a trigger overlaps (the body's scripts only; no bounce).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -77,7 +79,8 @@ namespace UnityEngine
 					tmax = Mathf.Min(tmax, t2);
 					if (tmin > tmax) miss = true;
 				}
-				if (miss || tmin > best) continue;
+				// A ray that starts inside a collider does not hit it.
+				if (miss || tmin > best || axis < 0) continue;
 				best = tmin;
 				Vector3 n = Vector3.zero;
 				if (axis >= 0) n[axis] = d[axis] > 0 ? -1 : 1;
@@ -86,10 +89,48 @@ namespace UnityEngine
 			return hit.collider != null;
 		}
 
+		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
 		internal static void Step()
 		{
-			foreach (Rigidbody rb in Engine.Objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()).ToArray())
+			Rigidbody[] bodies = Engine.Objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()).ToArray();
+			foreach (Rigidbody rb in bodies)
 				if (!rb.destroyed) rb.Step(Time.fixedDeltaTime);
+			var now = new HashSet<(Collider, Collider)>();
+			Collider[] all = Engine.Objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled).ToArray();
+			foreach (Rigidbody rb in bodies)
+			{
+				Collider own = rb.GetComponent<Collider>();
+				if (rb.destroyed || !rb.detectCollisions || own == null || !own.enabled) continue;
+				Vector3 c = rb.transform.TransformPoint(own.center);
+				foreach (Collider other in all)
+				{
+					if (!rb.gameObject.activeInHierarchy || !other.gameObject.activeInHierarchy || Within(other.transform, rb.transform)) continue;
+					Transform t = other.transform;
+					Vector3 local = t.InverseTransformPoint(c) - other.center, half = other.size / 2;
+					Vector3 q = new Vector3(Mathf.Clamp(local.x, -half.x, half.x), Mathf.Clamp(local.y, -half.y, half.y), Mathf.Clamp(local.z, -half.z, half.z));
+					if ((local - q).sqrMagnitude > own.radius * own.radius) continue;
+					if (own.isTrigger || other.isTrigger) { Send(rb.gameObject, "OnTriggerStay", other); continue; }
+					now.Add((own, other));
+					if (touching.Contains((own, other))) continue;
+					Vector3 point = t.TransformPoint(q + other.center);
+					var contact = new ContactPoint { point = point, normal = (c - point).normalized, thisCollider = own, otherCollider = other };
+					Send(rb.gameObject, "OnCollisionEnter", new Collision { collider = other, contacts = new[] { contact }, relativeVelocity = rb.velocity });
+				}
+			}
+			touching = now;
+		}
+
+		static bool Within(Transform t, Transform root)
+		{
+			for (; t != null; t = t.parent) if (t == root) return true;
+			return false;
+		}
+
+		static void Send(GameObject g, string message, object arg)
+		{
+			foreach (MonoBehaviour m in g.GetComponents<MonoBehaviour>())
+				if (m.enabled && g.activeInHierarchy) Engine.Call(m, message, arg);
 		}
 	}
 
@@ -125,16 +166,18 @@ namespace UnityEngine
 		public void Stop() { isPlaying = false; }
 	}
 
-	// Sound keeps its state and plays nothing.
+	// Sound keeps its state and plays nothing; a clip plays for its length unless it loops.
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f, time;
 		public bool loop, mute, playOnAwake = true;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = clip != null; }
-		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
+		bool playing;
+		float started;
+		public bool isPlaying => playing && clip != null && (loop || Time.time - started < clip.length);
+		public void Play() { playing = clip != null; started = Time.time; }
+		public void Stop() { playing = false; }
+		public void Pause() { playing = false; }
 		public void PlayOneShot(AudioClip c) { }
 		public void PlayOneShot(AudioClip c, float v) { }
 	}
