@@ -1,6 +1,6 @@
 // The menu scene, started as a login leaves it: the language pack with the player's session,
 // the resource paths, the ads, a connection to the game-server stand-in, and the menu with its
-// panels, the chat board, the settings board and the tech tree. Args: [PROGRESS] (default 1).
+// panels, the chat board, the settings board, the tech tree and the news board. Args: [PROGRESS] (default 1).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -33,6 +33,7 @@ namespace WarsHost
 			if (AdMobManager.instance == null)
 				Obj("AdMobManager", null, typeof(AdMobManager)).GetComponent<AdMobManager>().StartAdMoB();
 			Network.SetConnected();
+			GameObject news = News();
 
 			GameObject root = Inactive("MenuScene");
 			root.tag = "SceneStatus";
@@ -86,6 +87,9 @@ namespace WarsHost
 			menu.community.noTeamBoard = Panel("NoTeamBoard", t, 174, 175);
 			menu.community.noTeamBoard.SetActive(true);
 			menu.community.haveTeamBoard = Panel("HaveTeamBoard", t, Range(176, 182));
+			// The squad's id, the labels of B176/177 and the members' slots are on the squad board.
+			foreach (string n in new[] { "squadID", "invite", "dismiss" })
+				typeof(MF.CommunityPanel).GetField(n).SetValue(menu.community, Obj(n, menu.community.haveTeamBoard.transform, typeof(GUIText)).guiText);
 			menu.community.kickButton = Range(178, 182).Select(b => menu.clickButton[b].gameObject).ToArray();
 			foreach (GameObject k in menu.community.kickButton) k.SetActive(false);
 			for (int b = 0; b < menu.clickButton.Length; b++)
@@ -114,7 +118,7 @@ namespace WarsHost
 			menu.upgradeSlot = Slots(76, 8);
 			menu.upBoard.shipSelectList = Slots(84, 5);
 			menu.upBoard.upgradeIcon = new[] { Slot("UpgradeFrom", t), Slot("UpgradeTo", t) }.Concat(Slots(89, 3)).ToArray();
-			menu.community.playerList = Enumerable.Range(0, 6).Select(i => Slot("Squad" + i, t)).ToArray();
+			menu.community.playerList = Enumerable.Range(0, 6).Select(i => Slot("Squad" + i, menu.community.haveTeamBoard.transform)).ToArray();
 			foreach (MF.ITEMSLOT s in menu.community.playerList) s.slotDisplay.SetActive(false);
 			menu.upBoard.dockUsed = new bool[50];
 			menu.upBoard.upgradeDrag = Inactive("UpgradeDrag", t).AddComponent<GUITexture>();
@@ -159,7 +163,7 @@ namespace WarsHost
 			Fill(menu.r_researchBorad, menu.r_researchBorad.mainBoard.transform, sizes);
 			Fill(menu.community, menu.community.mainBoard, sizes);
 			Fill(menu, t, sizes);
-			menu.chatBoard = ChatRoom(menu, t);
+			menu.chatBoard = ChatRoom(menu, t, news);
 			menu.modPanel.statusLevelBar.pixelInset = new Rect(0, 0, 300, 20);
 			// Shown only when the code opens them.
 			foreach (Component c in new Component[] { menu.blackScreen, menu.nonLanguageBG[26], menu.bgTexture[9], menu.bgTexture[12], menu.pBar })
@@ -179,7 +183,7 @@ namespace WarsHost
 		}
 
 		// The chat board (Wars_ChatRoom), closed; its buttons 1 send, 2-4 channels, 5 close.
-		static Wars_ChatRoom ChatRoom(MF menu, Transform parent)
+		static Wars_ChatRoom ChatRoom(MF menu, Transform parent, GameObject news)
 		{
 			GameObject go = Inactive("Chat", parent);
 			Wars_ChatRoom chat = go.AddComponent<Wars_ChatRoom>();
@@ -197,6 +201,7 @@ namespace WarsHost
 			chat.allColorDark = chat.nativeColorDark = chat.squadColorDark = Color.gray;
 			chat.settingBoard = menu.settingBoard;
 			chat.techTree = menu.techTree;
+			chat.patchNote = news;
 			chat.messageBox = menu.messBoxBg.gameObject;
 			// The menu's message box and black screen also cover the chat board.
 			chat.messBoxBg = menu.messBoxBg;

@@ -486,15 +486,15 @@ public class Wars_ChatRoom : Wars_SceneElements
 				this.textUse [5].text = rememberText.Substring (0, rememberTextLength);
 			}
 
-			// An empty name means this is already a wrapped continuation, so there is no prefix to
+			// Without the "name : " prefix (a wrapped continuation or a notice) there is no prefix to
 			// subtract.
-			if (!name.Equals (string.Empty))
+			if (!rememberText.Equals (content))
 			{
 				chatMessageContent [0] = content.Substring (0, rememberTextLength - name.Length - 4);
 			}
 			else
 			{
-				chatMessageContent [0] = content.Substring (0, rememberTextLength);
+				chatMessageContent [0] = content.Substring (0, rememberTextLength - 1);
 			}
 
 			this.InsertMessage (string.Empty, rememberText.Substring (rememberTextLength - 1 ), type);
@@ -561,7 +561,7 @@ public class Wars_ChatRoom : Wars_SceneElements
 		{
 			// looper carries over between lines. It scans forward from the scroll offset to the
 			// next message the current channel shows, so hidden types take no line.
-			for (; looper + this.currentPosition < Wars_ChatRoom.chatSize - 1; looper++)
+			for (; looper + this.currentPosition < Wars_ChatRoom.chatSize; looper++)
 			{  
 				if (Wars_ChatRoom.displayChannel [this.buttonChannel [this.currentChannel]].Contains (Wars_ChatRoom.chatMessageType [looper + this.currentPosition]))
 				{

@@ -389,7 +389,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements  {
 	}
 	
 	/// <summary>
-	/// Returns true only if every character is 0-9. An empty string also returns true.
+	/// Returns true only for 1 to 9 characters, each 0-9, so that int.Parse takes the id.
 	/// </summary>
 	bool CheckSquadID( string nameInput){
 		
@@ -397,7 +397,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements  {
 			if( cr < '0' || cr > '9' ) return false;
 		}
 		
-		return true;
+		return nameInput.Length > 0 && nameInput.Length < 10;
 	}
 	
 	//Display Repair Time
