@@ -1,4 +1,4 @@
-// The host's commands: frames, click, key, keydown, keyup, type, rpc, disconnect and show.
+// The host's commands: frames, click, press, move, release, key, keydown, keyup, type, rpc, disconnect and show.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -48,6 +48,7 @@ namespace WarsHost
 				case "click": Click(int.Parse(w[1]), int.Parse(w[2]), w.Count > 3 ? w[3] : null); break;
 				case "press": Press(int.Parse(w[1]), int.Parse(w[2]), w.Count > 3 ? w[3] : null); break;
 				case "release": Input.Release(KeyCode.Mouse0); Frame(); break;
+				case "move": Move(int.Parse(w[1]), int.Parse(w[2]), w.Count > 3 ? w[3] : null); break;
 				case "key": KeyDown(Key(w[1])); KeyUp(Key(w[1])); break;
 				case "keydown": KeyDown(Key(w[1])); break;
 				case "keyup": KeyUp(Key(w[1])); break;
@@ -92,12 +93,18 @@ namespace WarsHost
 			throw new ArgumentException($"no active button {n} of type {type}");
 		}
 
-		// Moves the mouse onto the button and presses it, as a player would.
-		public void Press(int type, int n, string owner = null)
+		// Moves the mouse onto the button (a held button drags it there).
+		public void Move(int type, int n, string owner = null)
 		{
 			Wars_MenuButtons b = FindButton(type, n, owner);
 			Input.mousePosition = new Vector3((b.detectPos[0].x + b.detectPos[0].y) / 2, (b.detectPos[1].x + b.detectPos[1].y) / 2, 0);
 			Frame();
+		}
+
+		// Moves the mouse onto the button and presses it, as a player would.
+		public void Press(int type, int n, string owner = null)
+		{
+			Move(type, n, owner);
 			Input.Press(KeyCode.Mouse0);
 			Frame();
 		}

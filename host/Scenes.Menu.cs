@@ -23,6 +23,7 @@ namespace WarsHost
 				Wars_LanguageData dialogue = d.GetComponent<Wars_LanguageData>();
 				dialogue.task = 1;
 				dialogue.number = PlayerNumber;
+				dialogue.acesseToken = "login" + PlayerNumber;
 				dialogue.playerProgress = Args.Length > 0 ? int.Parse(Args[0]) : 1;
 				dialogue.epochStart = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
 				// The loading overlay that the login scene leaves on screen; the menu fades it out.
@@ -90,8 +91,8 @@ namespace WarsHost
 			foreach (GameObject k in menu.community.kickButton) k.SetActive(false);
 			for (int b = 0; b < menu.clickButton.Length; b++)
 				if (menu.clickButton[b] == null) menu.clickButton[b] = Button("clickButton" + b, t);
-			// Hidden until they are needed: the cancel, reward and notice buttons.
-			foreach (int b in new[] { 104, 108, 137 }) menu.clickButton[b].gameObject.SetActive(false);
+			// Hidden until they are needed: the battle (until a dock is chosen), cancel, reward and notice buttons.
+			foreach (int b in new[] { 103, 104, 108, 137 }) menu.clickButton[b].gameObject.SetActive(false);
 
 			// The buttons that other fields name, and the lists that show on buttons.
 			MF.ITEMSLOT[] Slots(int first, int n) => Range(first, first + n - 1).Select(b => Slot(menu.clickButton[b].gameObject)).ToArray();
@@ -119,6 +120,7 @@ namespace WarsHost
 			menu.upBoard.dockUsed = new bool[50];
 			menu.upBoard.upgradeDrag = Inactive("UpgradeDrag", t).AddComponent<GUITexture>();
 			menu.shop.elements = Range(113, 116).Select(b => menu.clickButton[b]).ToArray();
+			ShopData(menu.shop);
 			menu.mission.shipSelectList = Slots(117, 5);
 			menu.mission.selectShip = Slots(122, 2);
 			menu.mission.nationTab = new[] { 132, 133, 183, 184 }.Select(b => menu.clickButton[b]).ToArray();
