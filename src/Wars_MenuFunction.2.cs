@@ -345,7 +345,8 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 						r_researchBorad.researchShip.slotName.color = Color.white;
 						r_researchBorad.researchShip.slotLevel.text = "Lv " + docks[r_researchBorad.dragShip[upBoard.dragID].number].level;
 						r_researchBorad.researchShip.slotLevel.color = Color.red;
-						if (r_researchBorad.i_dockUse != -1)
+						// The previous ship's row is lit again only if it is among the five rows shown.
+						if (r_researchBorad.i_dockUse - r_researchBorad.i_startWith > -1 && r_researchBorad.i_dockUse - r_researchBorad.i_startWith < 5)
 						{
 							r_researchBorad.dragShip[r_researchBorad.i_dockUse - r_researchBorad.i_startWith].slotDisplay.guiTexture.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 							r_researchBorad.dragShip[r_researchBorad.i_dockUse - r_researchBorad.i_startWith].slotName.color = Color.white;
@@ -366,9 +367,12 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 						r_researchBorad.researchShip.slotDisplay.guiTexture.texture = null;
 						r_researchBorad.researchShip.slotName.text = string.Empty;
 						r_researchBorad.researchShip.slotLevel.text = string.Empty;
-						r_researchBorad.dragShip[r_researchBorad.i_dockUse - r_researchBorad.i_startWith].slotDisplay.guiTexture.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-						r_researchBorad.dragShip[r_researchBorad.i_dockUse - r_researchBorad.i_startWith].slotName.color = Color.white;
-						r_researchBorad.dragShip[r_researchBorad.i_dockUse - r_researchBorad.i_startWith].slotLevel.color = Color.red;
+						if (r_researchBorad.i_dockUse - r_researchBorad.i_startWith > -1 && r_researchBorad.i_dockUse - r_researchBorad.i_startWith < 5)
+						{
+							r_researchBorad.dragShip[r_researchBorad.i_dockUse - r_researchBorad.i_startWith].slotDisplay.guiTexture.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+							r_researchBorad.dragShip[r_researchBorad.i_dockUse - r_researchBorad.i_startWith].slotName.color = Color.white;
+							r_researchBorad.dragShip[r_researchBorad.i_dockUse - r_researchBorad.i_startWith].slotLevel.color = Color.red;
+						}
 						r_researchBorad.i_dockUse = -1;
 						r_researchBorad.i_level = 0;
 						r_researchBorad.t_level.text = string.Empty;
