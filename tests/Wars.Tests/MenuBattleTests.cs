@@ -14,6 +14,13 @@ public class MenuBattleTests
 		return run;
 	}
 
+	// The menu fades out and loads the battle map (no frames of the battle are run).
+	static void FadesToTheBattleMap(Run run)
+	{
+		for (int i = 0; i < 200 && !run.Printed("LoadLevel BattleMap01"); i++) run.Do("frames 1");
+		Assert.True(run.Printed("LoadLevel BattleMap01"));
+	}
+
 	static int[] Boxes(Run run) => run.Lines.Where(l => l.StartsWith("Box ")).Select(l => int.Parse(l.Substring(4, l.IndexOf(':') - 4))).ToArray();
 
 	[Fact]
@@ -39,8 +46,8 @@ public class MenuBattleTests
 		object[] id = run.Sent("ConfirmPlayerID");
 		Assert.Equal(new object[] { 0, 1, 7 }, new[] { id[0], id[1], id[3] });
 		Assert.IsType<NetworkViewID>(id[2]);
-		run.Do("rpc PlayerStartBattle 6 2 3 1 true", "frames 200");
-		Assert.True(run.Printed("LoadLevel BattleMap01"));
+		run.Do("rpc PlayerStartBattle 6 2 3 1 true");
+		FadesToTheBattleMap(run);
 		Wars_LanguageData d = run.Find<Wars_LanguageData>();
 		Assert.Equal((6, 2, 3, 1, true, true), (d.room, d.group, d.match, d.condition, d.multi, d.reliable));
 		Assert.InRange(d.startTime, (int)(DateTime.UtcNow - d.epochStart).TotalSeconds - 10, (int)(DateTime.UtcNow - d.epochStart).TotalSeconds);
@@ -81,8 +88,8 @@ public class MenuBattleTests
 		Assert.Equal(new object[] { 1, 0, 1, 7 }, run.Sent("PlayerRequestMission"));
 		run.Do("rpc RequestMissionData 12 0");
 		Assert.Equal(new object[] { 0, 0, 7 }, run.Sent("MissionDataBack"));
-		run.Do("rpc PlayerStartMission 0 1 0 1", "frames 200");
-		Assert.True(run.Printed("LoadLevel BattleMap01"));
+		run.Do("rpc PlayerStartMission 0 1 0 1");
+		FadesToTheBattleMap(run);
 		Wars_LanguageData d = run.Find<Wars_LanguageData>();
 		Assert.Equal((12, 0, 1, 0, 1, false), (d.room, d.nation, d.mission, d.match, d.condition, d.multi));
 
