@@ -47,7 +47,7 @@ namespace WarsHost
 				case "frames": Frames(int.Parse(w[1])); break;
 				case "click": Click(int.Parse(w[1]), int.Parse(w[2]), w.Count > 3 ? w[3] : null); break;
 				case "press": Press(int.Parse(w[1]), int.Parse(w[2]), w.Count > 3 ? w[3] : null); break;
-				case "release": Input.Release(KeyCode.Mouse0); Frame(); break;
+				case "release": if (w.Count > 2) MoveTo(int.Parse(w[1]), int.Parse(w[2]), w.Count > 3 ? w[3] : null); Input.Release(KeyCode.Mouse0); Frame(); break;
 				case "key": KeyDown(Key(w[1])); KeyUp(Key(w[1])); break;
 				case "keydown": KeyDown(Key(w[1])); break;
 				case "keyup": KeyUp(Key(w[1])); break;
@@ -99,6 +99,14 @@ namespace WarsHost
 			Input.mousePosition = new Vector3((b.detectPos[0].x + b.detectPos[0].y) / 2, (b.detectPos[1].x + b.detectPos[1].y) / 2, 0);
 			Frame();
 			Input.Press(KeyCode.Mouse0);
+			Frame();
+		}
+
+		// Moves the mouse onto the button, so that a held press drags there.
+		public void MoveTo(int type, int n, string owner = null)
+		{
+			Wars_MenuButtons b = FindButton(type, n, owner);
+			Input.mousePosition = new Vector3((b.detectPos[0].x + b.detectPos[0].y) / 2, (b.detectPos[1].x + b.detectPos[1].y) / 2, 0);
 			Frame();
 		}
 

@@ -1000,11 +1000,11 @@ public partial class Wars_MenuFunction : Wars_SceneElements
     { }
 
     [RPC]
-    void PlayerModifyArmorBelt(int dock, int ship, int deckArmorF, int deckArmorM, int deckArmorR, int players)
+    void PlayerModifyArmorBelt(int dock, int ship, int beltArmorF, int beltArmorM, int beltArmorR, int players)
     { }
 
     [RPC]
-    void PlayerModifyGunData(int dock, int ship, int sets, int gun, int typeA, int typeB, int bulletA, int bulletB, int slot)
+    void PlayerModifyGunData(int dock, int ship, int sets, int gun, int typeA, int bulletA, int typeB, int bulletB, int num)
     { }
 
     [RPC]

@@ -18,7 +18,7 @@ public class MenuBoardTests
 		var tree = run.Find<Wars_TechTree>();
 		Assert.Equal("Destroyer", tree.slots[0].slotName.text);
 		Assert.NotNull(tree.slots[0].slotDisplay.guiTexture.texture);
-		Assert.False(tree.slots[1].slotDisplay.activeSelf);
+		Assert.False(tree.slots[2].slotDisplay.activeSelf);
 
 		run.Do("click 3 4 TechTree");
 		Assert.Equal("Submarine", tree.slots[0].slotName.text);
