@@ -47,7 +47,7 @@ namespace WarsHost
 				case "frames": Frames(int.Parse(w[1])); break;
 				case "click": Click(int.Parse(w[1]), int.Parse(w[2]), w.Count > 3 ? w[3] : null); break;
 				case "press": Press(int.Parse(w[1]), int.Parse(w[2]), w.Count > 3 ? w[3] : null); break;
-				case "release": Input.Release(KeyCode.Mouse0); Frame(); break;
+				case "release": if (w.Count > 2) Move(int.Parse(w[1]), int.Parse(w[2]), w.Count > 3 ? w[3] : null); Input.Release(KeyCode.Mouse0); Frame(); break;
 				case "move": Move(int.Parse(w[1]), int.Parse(w[2]), w.Count > 3 ? w[3] : null); break;
 				case "key": KeyDown(Key(w[1])); KeyUp(Key(w[1])); break;
 				case "keydown": KeyDown(Key(w[1])); break;
