@@ -58,7 +58,7 @@ public class Wars_LanguageData : MonoBehaviour {
 		public int sqID, sqNum, battleRating;
 		public int playerPos = -1;           //-1 = none, 0 = leader, 1..5 = member
 		public string sqName;
-		public int[] playerShipSQ = new int[6];
+		public int[] playerShipSQ = { -1, -1, -1, -1, -1, -1 };   //ship of each place, -1 = none
 		public string[] playerNameSQ = new string[6];
 		public bool[] playerReady = new bool[5];  //indexed by position - 1
 	}

@@ -497,6 +497,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					// item (LastPurchase) are reloaded and sent at shop level 0. canPurchase then
 					// blocks clicks until the reply arrives, and jsonTime restarts its timer.
 					this.canPurchase = true;
+					this.ClearTopMessage();
 					this.ShowMessageBox(130, 1, true);
 					this.lastJson = PlayerPrefs.GetString("jsonCode");
 					this.shop.shopClick = PlayerPrefs.GetInt("LastPurchase");
@@ -567,6 +568,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 			{
 				// Cancelling the resume prompt turns it into the normal buy box 129 for the saved
 				// item. Line breaks are removed from the item title for that box.
+				this.ClearTopMessage();
 				this.ShowMessageBox(129, 3, true, this.shop.title[this.shop.shopClick].text.Replace("\n", string.Empty));
 			}
 			else

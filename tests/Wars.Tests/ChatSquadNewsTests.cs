@@ -110,7 +110,7 @@ public class ChatSquadNewsTests
 		run.Do("rpc SquadDataUpdate 12 Wolves 0 3", "rpc SquadPlayerChange 0 Admiral 0 false", "rpc SquadPlayerChange 1 Bob 1 true");
 		string show = run.Host.Show();
 		Assert.Contains("squadName: Squad : Wolves", show);
-		Assert.Contains("squadID: ID : 12 , Battle rating : 18", show);
+		Assert.Contains("squadID: ID : 12 , Battle rating : 6", show);
 		Assert.Equal("Bob", menu.community.playerList[1].slotName.text);
 		Assert.False(menu.messBoxBg.gameObject.activeSelf);
 

@@ -57,6 +57,19 @@ public class MenuShopTests
 	}
 
 	[Fact]
+	public void TheResumeBox374GoesOnceAnsweredAndDoesNotComeBackAfterThePurchase()
+	{
+		string prefs = System.IO.Path.GetTempFileName();
+		System.IO.File.WriteAllText(prefs, "{\"jsonCode\":\"tok\",\"LastPurchase\":1}");
+		var run = Shop(prefs);
+		run.Do("click 3 113", "click 3 113", "click 1 0");
+		Assert.Equal(new object[] { 0, 1, "tok", 1, 7 }, run.Sent("PlayerRequestBuy"));
+		run.Do("rpc PlayerPurchaseFinished");
+		Assert.Equal(new[] { 374, 130 }, Boxes(run));
+		Assert.Empty(run.Find<Wars_MenuFunction>().messageBuffer);
+	}
+
+	[Fact]
 	public void OtherItemsAreBoughtAfterBox129OrANameForTheShip()
 	{
 		var run = Shop();
