@@ -18,7 +18,6 @@ namespace WarsHost
 			Engine.Reset();
 			iabWrapper.Reset();
 			AdMobManager.instance = null;
-			Wars_SceneElements.dockUse = -1;
 			Screen.SetResolution(1920, 1080, false);
 			GameServer.Start();
 			Scenes.Args = args;
