@@ -518,7 +518,7 @@ public class Wars_NavalGun : MonoBehaviour {
 			}
 			//slow down
 			else {
-				gunL.data.gunRecoiler[recoilUse].localPosition = recoilPos[recoilUse] + ( 1f - ( recoilValue[recoilUse] - 0.2f ) / ( 1f - 0.2f ) ) * ( gunG.recoilForce / 10 ) * Vector3.forward;
+				gunL.data.gunRecoiler[recoilUse].localPosition = recoilPos[recoilUse] + ( 1f - ( recoilValue[recoilUse] - 0.15f / (gunL.reloadTime / 2) ) / ( 1f - 0.15f / (gunL.reloadTime / 2) ) ) * ( gunG.recoilForce / 10 ) * Vector3.forward;
 			}			
 			if ( recoilValue[recoilUse] >= 1f ) {				
 				recoilValue[recoilUse] = 1f;
