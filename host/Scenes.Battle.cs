@@ -46,11 +46,7 @@ namespace WarsHost
 		// The session as the logo scene and the menu would leave it.
 		static void StartOnItsOwn()
 		{
-			SystemLanguage l = Application.systemLanguage;
-			string lang = l == SystemLanguage.Chinese ? "ZH" : l == SystemLanguage.Japanese ? "JP" : l == SystemLanguage.Russian ? "RU" : "EN";
-			GameObject d = Object.Instantiate(Resources.Load<GameObject>("Logics/Dialogue_" + lang));
-			d.name = "Dialogue_" + lang;
-			Wars_LanguageData dialogue = d.GetComponent<Wars_LanguageData>();
+			Wars_LanguageData dialogue = NewDialogue();
 			dialogue.playerName = "Player";
 			// The settings and key bindings that the logo scene reads from the preferences (its
 			// defaults when there are none).

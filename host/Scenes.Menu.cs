@@ -16,11 +16,7 @@ namespace WarsHost
 		{
 			if (GameObject.FindWithTag("Dialogue") == null)
 			{
-				SystemLanguage sl = Application.systemLanguage;
-				string lang = sl == SystemLanguage.Chinese ? "ZH" : sl == SystemLanguage.Japanese ? "JP" : sl == SystemLanguage.Russian ? "RU" : "EN";
-				GameObject d = Object.Instantiate(Resources.Load<GameObject>("Logics/Dialogue_" + lang));
-				d.name = "Dialogue_" + lang;
-				Wars_LanguageData dialogue = d.GetComponent<Wars_LanguageData>();
+				Wars_LanguageData dialogue = NewDialogue();
 				dialogue.task = 1;
 				dialogue.number = PlayerNumber;
 				dialogue.acesseToken = "login" + PlayerNumber;

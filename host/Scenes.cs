@@ -47,6 +47,17 @@ namespace WarsHost
 			root.SetActive(true);
 		}
 
+		// The language pack of the system language, as the logo scene instantiates it, for a scene
+		// started without the scenes before it.
+		static Wars_LanguageData NewDialogue()
+		{
+			SystemLanguage l = Application.systemLanguage;
+			string lang = l == SystemLanguage.Chinese ? "ZH" : l == SystemLanguage.Japanese ? "JP" : l == SystemLanguage.Russian ? "RU" : "EN";
+			GameObject d = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Logics/Dialogue_" + lang));
+			d.name = "Dialogue_" + lang;
+			return d.GetComponent<Wars_LanguageData>();
+		}
+
 		public static GameObject Inactive(string name, Transform parent = null)
 		{
 			var go = new GameObject(name);
