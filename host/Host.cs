@@ -1,4 +1,4 @@
-// The host's commands: frames, click, press, move, release, key, keydown, keyup, type, mouse, rpc, state, disconnect and show.
+// The host's commands: frames, click, press, move, release, key, keydown, keyup, type, mouse, rpc, state, disconnect, network and show.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -66,6 +66,11 @@ namespace WarsHost
 					Frame();
 					break;
 				case "disconnect": Network.Drop(NetworkDisconnection.LostConnection); Frame(); break;
+				case "network":
+					// carrier / lan: the device's connection; refuse / accept: whether connection attempts succeed.
+					if (w[1] == "refuse" || w[1] == "accept") Network.refuseConnections = w[1] == "refuse";
+					else Application.internetReachability = w[1] == "carrier" ? NetworkReachability.ReachableViaCarrierDataNetwork : NetworkReachability.ReachableViaLocalAreaNetwork;
+					break;
 				case "show": Console.Write(Show()); break;
 				default: throw new ArgumentException("unknown command " + w[0]);
 			}

@@ -48,17 +48,8 @@ namespace WarsHost
 		{
 			Wars_LanguageData dialogue = NewDialogue();
 			dialogue.playerName = "Player";
-			// The settings and key bindings that the logo scene reads from the preferences (its
-			// defaults when there are none).
-			dialogue.autoCenter = PlayerPrefs.GetInt("AutoCenter", 1) == 1;
-			dialogue.autoFire = PlayerPrefs.GetInt("AutoFire", 1) == 1;
-			dialogue.camSen = PlayerPrefs.GetInt("CamSen", 5) / 5f;
-			dialogue.gunSen = PlayerPrefs.GetInt("GunSen", 5) / 5f;
-			string[] keys = ("forward W backward S leftTurn A rightTurn D rise R dive F focusIn E focusOut Q toggleShootMode T toggleShell G "
-				+ "precision LeftShift fire Space lockMouse LeftAlt lockTarget Mouse0 mainWeapon Alpha1 subWeapon Alpha2 specialWeapon Alpha3 "
-				+ "aaWeapon Alpha4 dcWeapon Alpha5 observePrev LeftBracket observeNext RightBracket togglePeriscope Mouse1").Split(' ');
-			for (int i = 0; i < keys.Length; i += 2)
-				typeof(Wars_LanguageData.KEYBOARDCONTROL).GetField(keys[i]).SetValue(dialogue.keyboardControl, Enum.Parse(typeof(KeyCode), PlayerPrefs.GetString(keys[i], keys[i + 1])));
+			// A player who has a ship: back in the menu, it asks the server for its data.
+			dialogue.playerProgress = 1;
 			int[] n = Args.Skip(1).Select(int.Parse).Concat(new int[4]).ToArray();
 			dialogue.multi = Args.FirstOrDefault() != "mission";
 			if (dialogue.multi)

@@ -13,7 +13,7 @@ namespace WarsHost
 	{
 		// The arguments after the scene name on the command line.
 		public static string[] Args = new string[0];
-		static readonly Dictionary<string, Action> builders = new Dictionary<string, Action> { ["Logo"] = Logo, ["Menu"] = Menu, ["BattleMap01"] = BattleMap01 };
+		static readonly Dictionary<string, Action> builders = new Dictionary<string, Action> { ["Logo"] = Logo, [Wars_ShipControls.menuScene] = Menu, ["BattleMap01"] = BattleMap01 };
 		// Extra lines for the host's show command, added by the scenes.
 		static readonly List<Func<IEnumerable<string>>> shows = new List<Func<IEnumerable<string>>>();
 		static int cell;
@@ -48,14 +48,25 @@ namespace WarsHost
 		}
 
 		// The language pack of the system language, as the logo scene instantiates it, for a scene
-		// started without the scenes before it.
+		// started without the scenes before it, with the settings and key bindings that the logo
+		// scene reads from the preferences (its defaults when there are none).
 		static Wars_LanguageData NewDialogue()
 		{
 			SystemLanguage l = Application.systemLanguage;
 			string lang = l == SystemLanguage.Chinese ? "ZH" : l == SystemLanguage.Japanese ? "JP" : l == SystemLanguage.Russian ? "RU" : "EN";
 			GameObject d = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Logics/Dialogue_" + lang));
 			d.name = "Dialogue_" + lang;
-			return d.GetComponent<Wars_LanguageData>();
+			Wars_LanguageData dialogue = d.GetComponent<Wars_LanguageData>();
+			dialogue.autoCenter = PlayerPrefs.GetInt("AutoCenter", 1) == 1;
+			dialogue.autoFire = PlayerPrefs.GetInt("AutoFire", 1) == 1;
+			dialogue.camSen = PlayerPrefs.GetInt("CamSen", 5) / 5f;
+			dialogue.gunSen = PlayerPrefs.GetInt("GunSen", 5) / 5f;
+			string[] keys = ("forward W backward S leftTurn A rightTurn D rise R dive F focusIn E focusOut Q toggleShootMode T toggleShell G "
+				+ "precision LeftShift fire Space lockMouse LeftAlt lockTarget Mouse0 mainWeapon Alpha1 subWeapon Alpha2 specialWeapon Alpha3 "
+				+ "aaWeapon Alpha4 dcWeapon Alpha5 observePrev LeftBracket observeNext RightBracket togglePeriscope Mouse1").Split(' ');
+			for (int i = 0; i < keys.Length; i += 2)
+				typeof(Wars_LanguageData.KEYBOARDCONTROL).GetField(keys[i]).SetValue(dialogue.keyboardControl, Enum.Parse(typeof(KeyCode), PlayerPrefs.GetString(keys[i], keys[i + 1])));
+			return dialogue;
 		}
 
 		public static GameObject Inactive(string name, Transform parent = null)

@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 //The AI of a ship in a mission: it heads for the nearest enemy afloat (back to the middle of the battle
-//area when it leaves it), turns broadside when close, aims at it and fires every gun as it reloads. A
-//higher aiLevel spreads the shots less.
+//area when it leaves it), turns broadside when close, aims at it and fires each gun that bears on it as it
+//reloads. A higher aiLevel spreads the shots less.
 
 public class Wars_AIObject : MonoBehaviour {
 	public int aiLevel;
@@ -50,6 +50,10 @@ public class Wars_AIObject : MonoBehaviour {
 			if ( gun.gunData.gunType == Wars_GlobalGunData.GUNTYPE.SHIP_CANNON ) {
 				float g = -Physics.gravity.y * gun.gunData.bulletData[gun.bulletType[self.ammoSetUsing]].droppingForce;
 				self.shootAngle = Mathf.Clamp01 ( Mathf.Asin ( Mathf.Min ( g * to.magnitude / ( gun.gunData.shootForce * gun.gunData.shootForce ), 1 ) ) * 0.5f * Mathf.Rad2Deg / gun.gunData.maxShootAngle );
+			}
+			//A mount fires once the aiming has turned it to bear on the target.
+			if ( Mathf.Abs ( Mathf.DeltaAngle ( gun.transform.eulerAngles.y, self.faceAngle ) ) > 15 ) {
+				continue;
 			}
 			for ( int b = 0; b < gun.gunObject.reloadTimer.Length; b++ ) {
 				gun.gunObject.ShootGuns ( b, self.ammoSetUsing, false, 0.5f + Random.Range ( -spread, spread ), 0.5f + Random.Range ( -spread, spread ), Random.value, 0, 0, 0 );

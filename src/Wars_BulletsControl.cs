@@ -434,9 +434,11 @@ public class Wars_BulletsControl : MonoBehaviour {
 						shooter.transform.root.GetComponent<Wars_ShipLocalValue>().controller.BulletHitShip(shipLayer, hitID, above, right, shooter.transform.root.GetComponent<Wars_ShipLocalValue>(), got, shooter.gunNum, bulletType, bounceOff);
 				}
 			}
+			hitted = true;
 		}
 
-		// A bullet still in its ignore window survives a hit; only one past it is retired.
+		// A bullet still in its ignore window survives a hit, marked as hitted so it reports no
+		// other; only one past it is retired.
 		if (!bounce && ignoreTime == 0.0f) {
 			if (useData.pathType == 0) {
 				Vector3 vec = contactPos;

@@ -664,6 +664,7 @@ public class Wars_ChatRoom : Wars_SceneElements
 		}
 
 		this.currentPosition = 0;
+		this.UpdateChatContent ();
 	}
 
 	/// <summary>
@@ -713,8 +714,8 @@ public class Wars_ChatRoom : Wars_SceneElements
 				this.textUse [2].color = this.nativeColorDark;
 				this.textUse [3].color = this.squadColorDark;
 
-				this.UpdateChatContent ();
 				this.currentPosition = 0;
+				this.UpdateChatContent ();
 			}
 			else if (button == 3)//native
 			{
@@ -726,8 +727,8 @@ public class Wars_ChatRoom : Wars_SceneElements
 				this.textUse [2].color = this.nativeColor;
 				this.textUse [3].color = this.squadColorDark;
 
-				this.UpdateChatContent ();
 				this.currentPosition = 0;
+				this.UpdateChatContent ();
 
 			}
 			else if (button == 4)//squad
@@ -740,8 +741,8 @@ public class Wars_ChatRoom : Wars_SceneElements
 				this.textUse [2].color = this.nativeColorDark;
 				this.textUse [3].color = this.squadColor;
 
-				this.UpdateChatContent ();
 				this.currentPosition = 0;
+				this.UpdateChatContent ();
 			}
 			else if (button == 5)//Close chat board
 			{

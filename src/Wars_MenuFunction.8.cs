@@ -671,7 +671,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 		else if(dockUse == dock){
 			if(headerSelectMod.activeSelf)
 				headerSelectMod.SetActive(false);
-			if(!headerSelectNew.activeSelf)
+			if(headerSelectNew.activeSelf)
 				headerSelectNew.SetActive(false);
 			
 			DisplayRepairTime();

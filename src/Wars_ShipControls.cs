@@ -3,7 +3,9 @@ using System.Collections.Generic;
 
 //The player's controller in the battle, on the object tagged "SceneStatus": it takes the local ship,
 //turns the bound keys and the mouse into the ship's control values, fires the chosen weapon set,
-//keeps the battle time, the armour display and the officer, and resolves the hits of solo play.
+//keeps the battle time, the armour display and the officer, resolves the hits of solo play, and ends the
+//battle: when the time runs out, and in a mission when the own ship sinks or, where the stage asks to sink
+//all, when every enemy has sunk; then, after the officer's line, it goes back to the menu.
 
 public class Wars_ShipControls : Wars_SceneElements {
 	public bool multiPlay;
@@ -12,12 +14,14 @@ public class Wars_ShipControls : Wars_SceneElements {
 	public Wars_ShipLocalValue controlObject;
 	public GUIText timeText;
 	public GUIText armorText;
+	public const string menuScene = "Menu";
 
 	List<Wars_ShipLocalValue> ships = new List<Wars_ShipLocalValue>();
 	float[] randomTable = new float[300];   //spread and bounce rolls, used three at a time
 	int randomUse;
 	int weaponUse;                          //0 main, 1 secondary, 2 torpedo, 3 AA, 4 depth charge
 	float timeLeft;
+	bool sunkAll, ended;
 	Vector3 lastMouse;
 
 	void Awake () {
@@ -33,6 +37,7 @@ public class Wars_ShipControls : Wars_SceneElements {
 	public void Initialize ( Wars_ObjectData data, Wars_ShipLocalValue ship, Wars_MissionData mission, Transform sea, int seconds, bool tutorial ) {
 		controlObject = observeObject = ship;
 		timeLeft = seconds;
+		if ( !multiPlay ) sunkAll = mission.nationMission[dialogue.nation].missions[dialogue.mission].stages[dialogue.match].sunkAll;
 		//The guns start aimed ahead of the ship.
 		ship.faceAngle = ship.transform.eulerAngles.y;
 		lastMouse = Input.mousePosition;
@@ -57,12 +62,37 @@ public class Wars_ShipControls : Wars_SceneElements {
 	//The own ship is lost: control ends and the view can move to the other ships.
 	public void PlayerShipSunk () {
 		controlObject = null;
+		if ( !multiPlay ) EndBattle ( Wars_OfficerAudio.AudioEventNumber.Lose );
+	}
+
+	//The enemies of the player's ship, in a mission: Wars_SceneManage's other team.
+	List<Wars_ShipLocalValue> Enemies () {
+		Wars_SceneManage scene = GetComponent<Wars_SceneManage> ();
+		return scene.player.playerTeam == 0 ? scene.teamB : scene.teamA;
+	}
+
+	//Controls stop; the officer says the mission's result (a match's comes from the server in the menu).
+	void EndBattle ( Wars_OfficerAudio.AudioEventNumber result ) {
+		if ( ended ) return;
+		ended = true;
+		if ( !multiPlay && officer != null ) officer.QueueOfficerAudio ( (int)result );
 	}
 
 	void Update () {
+		if ( ended ) {
+			//Once the officer has spoken, the menu starts as after a login and asks the server for its data.
+			if ( officer == null || officer.audioQueue.Count == 0 ) {
+				dialogue.task = 1;
+				Application.LoadLevel ( menuScene );
+			}
+			return;
+		}
 		if ( timeLeft > 0 ) {
 			timeLeft -= Time.deltaTime;
 			timeText.text = (int)timeLeft / 60 + ":" + ( (int)timeLeft % 60 ).ToString ( "00" );
+			bool afloat = sunkAll && Enemies ().Exists ( e => !e.sunk );
+			if ( timeLeft <= 0 ) EndBattle ( afloat ? Wars_OfficerAudio.AudioEventNumber.Lose : Wars_OfficerAudio.AudioEventNumber.Win );
+			else if ( sunkAll && !afloat && Enemies ().Count > 0 ) EndBattle ( Wars_OfficerAudio.AudioEventNumber.Win );
 		}
 		Wars_LanguageData.KEYBOARDCONTROL k = dialogue.keyboardControl;
 		if ( controlObject == null ) {
@@ -108,10 +138,11 @@ public class Wars_ShipControls : Wars_SceneElements {
 		}
 		//autoFire keeps firing while the key is held, as barrels reload.
 		if ( dialogue.autoFire ? Input.GetKey ( k.fire ) : Input.GetKeyDown ( k.fire ) ) {
-			bool fired = false;
+			bool fired = false, shells = false;
 			for ( int i = 0; i < controlObject.gunMounted.Length; i++ ) {
 				Wars_LocalGunData gun = controlObject.gunMounted[i];
 				if ( gun == null || WeaponSet ( gun, i ) != weaponUse ) continue;
+				shells |= gun.bullets[controlObject.ammoSetUsing] > 0;
 				for ( int b = 0; b < gun.gunObject.reloadTimer.Length; b++ ) {
 					int n = randomUse;
 					if ( gun.gunObject.ShootGuns ( b, controlObject.ammoSetUsing, multiPlay, randomTable[n], randomTable[n + 1], randomTable[n + 2], n, n + 1, n + 2 ) ) {
@@ -121,6 +152,7 @@ public class Wars_ShipControls : Wars_SceneElements {
 				}
 			}
 			if ( fired && officer != null ) officer.QueueOfficerAudio ( (int)Wars_OfficerAudio.AudioEventNumber.Fire );
+			if ( !shells && Input.GetKeyDown ( k.fire ) && officer != null ) officer.QueueOfficerAudio ( (int)Wars_OfficerAudio.AudioEventNumber.Ammo );
 		}
 	}
 

@@ -29,6 +29,7 @@ namespace UnityEngine
 			foreach (GameObject g in Objects.ToArray()) g.destroyed = true;
 			Objects.Clear(); toDestroy.Clear(); invokes.Clear(); pendingLevel = null;
 			Time.Reset(); Input.Reset(); Network.Reset(); GUI.Reset();
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			PlayerPrefs.Open(PlayerPrefs.path);
 		}
 

@@ -93,11 +93,19 @@ namespace UnityEngine
 		public static Action<NetworkView, List<object>> StateSent;
 		static readonly Queue<(string msg, object arg)> events = new Queue<(string, object)>();
 
-		internal static void Reset() { peerType = NetworkPeerType.Disconnected; events.Clear(); nextViewID = 1; allocated.Clear(); connectedAddress = null; }
+		// Set by the host: connection attempts fail (OnFailedToConnect is sent next frame).
+		public static bool refuseConnections;
+
+		internal static void Reset() { peerType = NetworkPeerType.Disconnected; events.Clear(); nextViewID = 1; allocated.Clear(); connectedAddress = null; refuseConnections = false; }
 
 		// The address is only recorded: the connection is made to the in-process stand-in.
 		public static NetworkConnectionError Connect(string ip, int port, string password = "")
 		{
+			if (refuseConnections)
+			{
+				events.Enqueue(("OnFailedToConnect", NetworkConnectionError.ConnectionFailed));
+				return NetworkConnectionError.NoError;
+			}
 			connectedAddress = ip + ":" + port;
 			peerType = NetworkPeerType.Connecting;
 			events.Enqueue(("OnConnectedToServer", null));

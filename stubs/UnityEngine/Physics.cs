@@ -1,7 +1,8 @@
 // Engine stand-in: a little rigidbody physics (forces, velocity, gravity, drag, constraints),
 // run once a frame from the frame loop, with contacts: a body's own collider, taken as a sphere of
-// its radius, against the other enabled colliders, taken as boxes, gets OnCollisionEnter when a
-// contact begins and OnTriggerStay while a trigger overlaps (the body's scripts only; no bounce).
+// its radius, against the other enabled colliders, taken as spheres (SphereCollider) or boxes, gets
+// OnCollisionEnter when a contact begins and OnTriggerStay while a trigger overlaps (the body's
+// scripts only; no bounce).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -108,7 +109,9 @@ namespace UnityEngine
 					if (!rb.gameObject.activeInHierarchy || !other.gameObject.activeInHierarchy || Within(other.transform, rb.transform)) continue;
 					Transform t = other.transform;
 					Vector3 local = t.InverseTransformPoint(c) - other.center, half = other.size / 2;
-					Vector3 q = new Vector3(Mathf.Clamp(local.x, -half.x, half.x), Mathf.Clamp(local.y, -half.y, half.y), Mathf.Clamp(local.z, -half.z, half.z));
+					// The nearest point of the other collider: a sphere of its radius, otherwise a box of its size.
+					Vector3 q = other is SphereCollider ? (local.magnitude > other.radius ? local.normalized * other.radius : local)
+						: new Vector3(Mathf.Clamp(local.x, -half.x, half.x), Mathf.Clamp(local.y, -half.y, half.y), Mathf.Clamp(local.z, -half.z, half.z));
 					if ((local - q).sqrMagnitude > own.radius * own.radius) continue;
 					if (own.isTrigger || other.isTrigger) { Send(rb.gameObject, "OnTriggerStay", other); continue; }
 					now.Add((own, other));

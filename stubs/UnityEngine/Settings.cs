@@ -61,6 +61,7 @@ namespace UnityEngine
 		public static int loadedLevel;
 		public static bool isEditor => false;
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+		// Set by the host (LAN unless it starts on carrier data).
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		// Follows the locale in LANG, as the device language does on a phone.
 		public static SystemLanguage systemLanguage

@@ -123,6 +123,12 @@ public class BattleFireTests
 		Assert.True(run.Printed("RPC> PlayerBulletHit(18, 1, 1, false, false, 0)"));
 		Wars_BulletsControl bounced = Ship("Player").gunMounted[0].data.bulletPool.First(b => b.gameObject.activeSelf);
 		Assert.True(bounced.rigidbody.velocity.y > 20);
+		// Shells fired a frame apart along a ship from 50 m off its bow report one hit each, though
+		// they cross every part.
+		run.Do(Destroyer(2, "Near", "(30,0,72)", 180, 10, 1));
+		run.Do("rpc PlayerFireWeapon@1 0 0 0 (30,2.1,9.8) (0,0,1) 19 0.5 0.5 0.5", "rpc PlayerFireWeapon@1 0 0 0 (30,2.1,9.8) (0,0,1) 20 0.5 0.5 0.5", "frames 30");
+		Assert.Single(run.Lines, l => l.StartsWith("RPC> PlayerBulletHit(19,"));
+		Assert.Single(run.Lines, l => l.StartsWith("RPC> PlayerBulletHit(20,"));
 	}
 
 	[Fact]
@@ -150,12 +156,15 @@ public class BattleFireTests
 		run.Do(Destroyer(0, "Player", "(0,0,0)", 0, 1));
 		run.Do(Destroyer(1, "Enemy", "(0,0,300)", 90, 9, 1));
 		Wars_ShipLocalValue player = Ship("Player"), ai = Ship("Enemy");
-		// It turns from 90° toward the player's bearing (180°) and fires; its spread is random, so
-		// the first hit may take a while.
-		run.Do("frames 500");
+		// It turns from 90° toward the player's bearing (180°) and fires each mount once the mount
+		// bears on the player; its spread is random, so the first hit may take a while.
+		run.Do("frames 20");
+		Assert.Equal(new[] { 10000, 10000 }, ai.gunMounted.Take(2).Select(g => g.bullets[0]));
+		run.Do("frames 480");
 		Assert.InRange(ai.transform.eulerAngles.y, 95f, 180f);
 		Assert.True(ai.gunMounted[0].bullets[0] < 10000);
-		for (int i = 0; i < 40 && player.hp == 1500 && player.beltLeft.Concat(player.beltRight).Concat(player.deck).All(a => a == 60); i++) run.Do("frames 250");
-		Assert.True(player.hp < 1500 || player.beltLeft.Concat(player.beltRight).Concat(player.deck).Any(a => a < 60));
+		// Ahead of the player's bow, its shells meet the front part first.
+		for (int i = 0; i < 40 && new[] { player.deck[0], player.beltLeft[0], player.beltRight[0] }.All(a => a == 60); i++) run.Do("frames 250");
+		Assert.Contains(new[] { player.deck[0], player.beltLeft[0], player.beltRight[0] }, a => a < 60);
 	}
 }

@@ -126,6 +126,23 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void TheOfficerTellsOfAnEmptyWeaponSetAndOfAMissionLostWithTheOwnShip()
+	{
+		var run = new Run("BattleMap01", null, "mission");
+		run.Do(Destroyer(0, "Player", "(0,0,0)", 0, 1));
+		run.Do(Submarine(1, "Enemy", "(0,0,900)", 0, 9, 1));
+		GUIText text = run.Find<Wars_OfficerAudio>().dialogueText;
+		// After the first line, the torpedoes' second shell type, which has none left, is fired.
+		run.Do("frames 150", "key Alpha3", "key G", "key Space", "frames 5");
+		Assert.Equal("We are running out of ammunition!", text.text);
+		run.Do("frames 100", "rpc PlayerShipBattleSunk 0", "frames 5");
+		Assert.Equal("We are beaten.", text.text);
+		Assert.False(run.Printed("LoadLevel Menu"));
+		run.Do("frames 300");
+		Assert.True(run.Printed("LoadLevel Menu"));
+	}
+
+	[Fact]
 	public void OfficerLinesPlayOneAtATime13SecondsApart()
 	{
 		var run = new Run("BattleMap01", null, "multi");

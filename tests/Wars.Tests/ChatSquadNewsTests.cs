@@ -98,6 +98,11 @@ public class ChatSquadNewsTests
 		Assert.Equal("Bob : m59", chat.textUse[5].text);
 		run.Do("key DownArrow");
 		Assert.Equal("Bob : m60", chat.textUse[5].text);
+		// A channel switch or a reopened board shows the channel's newest lines.
+		run.Do("key UpArrow", "click 3 3 Chat");
+		Assert.Equal("Ana : salut", chat.textUse[5].text);
+		run.Do("click 3 2 Chat", "key UpArrow", "click 3 5 Chat", "click 3 185");
+		Assert.Equal("Ana : salut", chat.textUse[5].text);
 	}
 
 	[Fact]

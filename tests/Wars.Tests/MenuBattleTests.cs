@@ -14,11 +14,13 @@ public class MenuBattleTests
 		return run;
 	}
 
-	// The menu fades out and loads the battle map (no frames of the battle are run).
-	static void FadesToTheBattleMap(Run run)
+	// The menu fades out and loads the battle map, which starts the stage and tells the server.
+	static void FadesToTheBattleMap(Run run, string loaded)
 	{
 		for (int i = 0; i < 200 && !run.Printed("LoadLevel BattleMap01"); i++) run.Do("frames 1");
-		Assert.True(run.Printed("LoadLevel BattleMap01"));
+		run.Do("frames 1");
+		Assert.True(run.Printed("RPC> " + loaded));
+		Assert.False(run.Printed("Exception"));
 	}
 
 	static int[] Boxes(Run run) => run.Lines.Where(l => l.StartsWith("Box ")).Select(l => int.Parse(l.Substring(4, l.IndexOf(':') - 4))).ToArray();
@@ -46,11 +48,15 @@ public class MenuBattleTests
 		object[] id = run.Sent("ConfirmPlayerID");
 		Assert.Equal(new object[] { 0, 1, 7 }, new[] { id[0], id[1], id[3] });
 		Assert.IsType<NetworkViewID>(id[2]);
-		run.Do("rpc PlayerStartBattle 6 2 3 1 true");
-		FadesToTheBattleMap(run);
+		run.Do("rpc PlayerStartBattle 6 2 0 0 true");
+		FadesToTheBattleMap(run, "PlayerBattleSceneLoaded(6, 7)");
 		Wars_LanguageData d = run.Find<Wars_LanguageData>();
-		Assert.Equal((6, 2, 3, 1, true, true), (d.room, d.group, d.match, d.condition, d.multi, d.reliable));
+		Assert.Equal((6, 2, true, true), (d.room, d.group, d.multi, d.reliable));
 		Assert.InRange(d.startTime, (int)(DateTime.UtcNow - d.epochStart).TotalSeconds - 10, (int)(DateTime.UtcNow - d.epochStart).TotalSeconds);
+		// The player's ship, built by the server, answers the key bindings saved by the logo scene.
+		run.Do(BattleTests.Destroyer(0, "Admiral", "(0,0,0)", 0, 1));
+		run.Do("keydown W", "frames 100");
+		Assert.Equal(1f, BattleTests.Ship("Admiral").objectSpeed);
 	}
 
 	[Fact]
@@ -67,11 +73,12 @@ public class MenuBattleTests
 		run.Do("rpc DockShipDataUpdate 0 0 Fletcher 0 false 3 120 1775 0", "rpc SquadDataUpdate -1 \"\" -1 -1", "rpc SquadDataUpdate 9 Fleet 0 4", "rpc SquadPlayerChange 1 Bob 1 false",
 			"click 3 22", "click 3 103", "click 3 130", "click 1 0", "rpc SquadPlayerChange 1 Bob 1 true");
 		Assert.Null(run.Sent("RequestBattleSlot"));
-		// The two ships of the data add up to a rating of 6 only.
+		// The two ships of the data add up to a rating of 6 only. On carrier data box 52 asks again,
+		// and the request marks it (100 for the platform).
 		run.Find<Wars_LanguageData>().squad.battleRating = 81;
-		run.Do("click 3 130", "click 1 0");
-		Assert.Equal(new[] { 32, 150, 331, 170, 31 }, Boxes(run));
-		Assert.Equal(new object[] { 0, 1, 7 }, run.Sent("RequestBattleSlot"));
+		run.Do("network carrier", "click 3 130", "click 1 0", "click 1 0");
+		Assert.Equal(new[] { 32, 150, 331, 170, 52, 31 }, Boxes(run));
+		Assert.Equal(new object[] { 0, 100, 7 }, run.Sent("RequestBattleSlot"));
 	}
 
 	[Fact]
@@ -88,14 +95,23 @@ public class MenuBattleTests
 		Assert.Equal(new object[] { 1, 0, 1, 7 }, run.Sent("PlayerRequestMission"));
 		run.Do("rpc RequestMissionData 12 0");
 		Assert.Equal(new object[] { 0, 0, 7 }, run.Sent("MissionDataBack"));
-		run.Do("rpc PlayerStartMission 0 1 0 1");
-		FadesToTheBattleMap(run);
+		run.Do("rpc PlayerStartMission 0 1 0 0");
+		FadesToTheBattleMap(run, "PlayerMissionLoaded(12, 7)");
 		Wars_LanguageData d = run.Find<Wars_LanguageData>();
-		Assert.Equal((12, 0, 1, 0, 1, false), (d.room, d.nation, d.mission, d.match, d.condition, d.multi));
+		Assert.Equal((12, 0, 1, 0, false), (d.room, d.nation, d.mission, d.match, d.multi));
 
-		// The battle scene hands back to the menu, which keeps the player's data.
-		Engine.LoadScene("Menu");
-		run.Do("frames 120", "rpc ReceivePlayerReward 0 7 2 800 150 150 40 false true", "frames 60");
+		// The stage asks to sink all: the last enemy sunk, the officer tells the win and the menu
+		// comes back, asking the server for the player's data, then shows the reward.
+		run.Do(BattleTests.Destroyer(0, "Admiral", "(0,0,0)", 0, 1));
+		run.Do(BattleTests.Submarine(1, "Enemy", "(0,0,900)", 0, 9, 1));
+		run.Do("frames 150", "rpc PlayerShipBattleSunk 1", "frames 20");
+		Assert.Equal("We have won the day!", run.Find<Wars_OfficerAudio>().dialogueText.text);
+		Assert.False(run.Printed("LoadLevel Menu"));
+		run.Do("frames 100");
+		Assert.True(run.Printed("LoadLevel Menu"));
+		Assert.Equal(2, GameServer.Received.Count(r => r.name == "MenuDataRequest"));
+		run.Do("rpc PlayerDataUpdate 5000 200 2 Admiral 0", "rpc DockShipDataUpdate 0 0 Fletcher 0 false 3 120 1775 0", "frames 120",
+			"rpc ReceivePlayerReward 0 7 2 800 150 150 40 false true", "frames 60");
 		Wars_ShipMaker board = run.Find<Wars_ShipMaker>();
 		Assert.Equal("Fletcher  (Level : 3)", board.markers[0].text);
 		Assert.Equal("+400", board.markers[5].text);

@@ -47,4 +47,15 @@ public class MenuConnectionTests
 		run.Do("rpc UpdateAndCheckTime " + ((int)(DateTime.UtcNow - epoch).TotalSeconds + 3600));
 		Assert.InRange((run.Find<Wars_LanguageData>().epochStart - epoch).TotalSeconds, 3598, 3601);
 	}
+
+	[Fact]
+	public void AServerThatRefusesTheReconnectionSendsThePlayerBackToTheTitle()
+	{
+		var run = Menu();
+		run.Do("network refuse", "disconnect", "frames 300");
+		Assert.True(run.Printed("Box 180"));
+		Assert.Null(run.Sent("ReconnectToServer"));
+		Assert.True(run.Printed("LoadLevel TitleWars"));
+		Assert.True(run.Find<Wars_LanguageData>().disConnection);
+	}
 }

@@ -37,6 +37,34 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void AShipUnderRepairSentToTheSelectedEmptyDockHidesTheNewShipHeader()
+	{
+		var run = Menu();
+		Wars_MenuFunction menu = run.Find<Wars_MenuFunction>();
+		run.Do(Player, Fletcher, "click 3 23");
+		Assert.True(menu.headerSelectNew.activeSelf);
+		int end = (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds + 3600;
+		run.Do("rpc DockShipDataUpdate 1 0 Kidd " + end + " true 3 120 1500 0");
+		Assert.True(menu.repairPanel.mainPanel.activeSelf);
+		Assert.False(menu.headerSelectNew.activeSelf);
+	}
+
+	[Fact]
+	public void EveryLanguagePackHasTheTextsThatTheMenuAndTheBattleShow()
+	{
+		int[] boxes = { 50, 54, 57, 126, 202, 238, 319, 320, 321, 332 };
+		int[] sentences = new[] { 45, 68, 119, 123, 133, 159, 250, 374, 377, 378, 390, 391 }.Concat(Enumerable.Range(81, 16)).Concat(Enumerable.Range(98, 8))
+			.Concat(Enumerable.Range(108, 10)).Concat(Enumerable.Range(202, 23)).Concat(Enumerable.Range(240, 9)).Concat(Enumerable.Range(261, 9))
+			.Concat(Enumerable.Range(294, 4)).Concat(Enumerable.Range(302, 5)).Concat(Enumerable.Range(309, 4)).Where(i => i != 205).ToArray();
+		foreach (string lang in new[] { "EN", "ZH", "JP", "RU" })
+		{
+			Wars_LanguageData d = Resources.Load<GameObject>("Logics/Dialogue_" + lang).GetComponent<Wars_LanguageData>();
+			Assert.DoesNotContain(boxes, n => d.message[n] == "");
+			Assert.DoesNotContain(sentences, n => d.sentence[n] == "");
+		}
+	}
+
+	[Fact]
 	public void ANewPlayerIsAskedForANameUntilTheServerTakesIt()
 	{
 		var run = Menu("0");
