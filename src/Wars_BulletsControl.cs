@@ -49,6 +49,7 @@ public class Wars_BulletsControl : MonoBehaviour {
 		energyLost = new Vector3();
 		shootDirection = direction;
 		hitWater = false;
+		underWater = false;
 		shooting = true;
 		hitted = false;
 		bounce = false;
@@ -82,6 +83,7 @@ public class Wars_BulletsControl : MonoBehaviour {
 		// hit its own ship while leaving the barrel.
 		if (useData.pathType == 1) {
 			ignoreTime = 0.6f;
+			rigidbody.drag = 0.0f; // a torpedo leaves the water's drag of its last run
 		} else {
 			ignoreTime = 0.2f;
 		}

@@ -251,7 +251,7 @@ public class Wars_ChatRoom : Wars_SceneElements
 			displayChannel [3].Add (-3);
 			displayChannel [3].Add (-2);
 			displayChannel [3].Add (-1);
-			displayChannel [2].Add (2);
+			displayChannel [3].Add (2);
 			displayChannel [3].Add (3);
 
 			for (int looper = 0; looper < chatSize; looper++)

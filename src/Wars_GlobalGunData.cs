@@ -118,11 +118,11 @@ public class Wars_GlobalGunData : MonoBehaviour {
 		if (bulletData.Length != 6 ) {
 			bulletData = new Wars_BulletData[6];
 		}
-		// Bullet types 0 to 6 are accepted, although the bullet arrays have six slots, 0 to 5.
-		if (defaultBulletType[0] < 0 || defaultBulletType[0] > 6) {
+		// Bullet types 0 to 5 are accepted, one for each slot of the bullet arrays.
+		if (defaultBulletType[0] < 0 || defaultBulletType[0] > 5) {
 			defaultBulletType[0] = 0;
 		}
-		if (defaultBulletType[1] < 0 || defaultBulletType[1] > 6) {
+		if (defaultBulletType[1] < 0 || defaultBulletType[1] > 5) {
 			defaultBulletType[1] = 0;
 		}
 		if (defaultBulletCount[0] < 0) {

@@ -30,8 +30,9 @@ public class Wars_LocalGunData : MonoBehaviour {
 		this.gunData = gunData;
 		reloadTime = gunData.maxReload;
 		// The pool holds enough bullets per fire position to cover one flight, plus one spare per
-		// position; with 4 positions, fly time 6 and reload 3.5 it is 4*2+4 = 12.
-		int bPool = data.firePosition.Length * Mathf.CeilToInt(gunData.bFlyTime / Mathf.Abs(gunData.maxReload - 0.5f)) + data.firePosition.Length;
+		// position; with 4 positions, fly time 6 and reload 3.5 it is 4*2+4 = 12. A flight's count
+		// is taken no higher than the magazine, which also caps the pool below.
+		int bPool = data.firePosition.Length * Mathf.CeilToInt(Mathf.Min(gunData.bFlyTime / Mathf.Abs(gunData.maxReload - 0.5f), gunData.magazine)) + data.firePosition.Length;
 		//+ data.firePosition.Length Do not remove it... For insurance
 		if (bPool > gunData.magazine) { //Torpedo
 			bPool = gunData.magazine + data.firePosition.Length;

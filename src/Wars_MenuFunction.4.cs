@@ -979,9 +979,11 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 							else
 							{
 								// A new gun can be bought only into an empty set. If the slot
-								// already holds a gun, box 202 is shown and nothing is sent.
+								// already holds a gun, box 202 takes the wait box's place and
+								// nothing is sent.
 								if (Wars_SceneElements.docks[this.wpInfo.dock].data.gunMounted[this.wpInfo.sets] != null)
 								{
+									this.ClearTopMessage();
 									this.ShowMessageBox(202, 2, true);
 									return;
 								}

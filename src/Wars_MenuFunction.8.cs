@@ -296,10 +296,8 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 			mission.selectShip[1].slotDisplay.guiTexture.color = new Color(0.3529412f, 0.3529412f, 0.3529412f, 0.19607843f);
 		}
 		
-		// The title reads mission.nation and mission.missNum before nation is updated a few lines
-		// down, so it shows the previous mission's name until the next call. missNum is never
-		// assigned here.
-		mission.title.text = dialogue.sentence[missionData.nationMission[mission.nation].missions[mission.missNum].missionName];
+		// The title names the mission given to this call, like the rest of the board.
+		mission.title.text = dialogue.sentence[missionData.nationMission[nation].missions[missNum].missionName];
 		// The new classes are stored only after the comparisons above have used the old ones.
 		mission.selectShip[0].number = flagClass;
 		mission.selectShip[1].number = escortClass;
@@ -397,13 +395,12 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 	private string GetTimeFormTimeStamp(int timestamp){
 		// Builds "d h m s" text and leaves out any zero part. The plural suffix (sentence 279) is
 		// added only in EN and only for values above 1. For example, 90061 seconds gives 1 day, 1
-		// hour, 1 minute and 1 second. The hour part is shown whenever time reaches 3600 or more,
-		// so 86400 also prints "0" hours.
+		// hour, 1 minute and 1 second, and 86400 gives 1 day alone.
 		string timestr;
 		int time = timestamp;
 		timestr = ( time / 86400 > 0 ? ( (time/86400) + dialogue.sentence[41] + ( (time / 86400) <= 1 ? "  " : ( dialogue.language == "EN" ? dialogue.sentence[279] : "  ") ) ) : string.Empty) +
-			(time / 3600 > 0 ? (((time % 86400) / 3600)  + dialogue.sentence[42] + ( ((time % 86400)/3600) <= 1 ? "  " : ( dialogue.language == "EN" ? dialogue.sentence[279] : "  ")  ) ) : string.Empty ) + 
-			(time / 60 > 0 ? (((time % 3600) / 60)  + dialogue.sentence[43] + ( ((time % 3600)/ 60) <= 1 ? "  " : ( dialogue.language == "EN" ? dialogue.sentence[279] : "  ") )) : string.Empty) 
+			((time % 86400) / 3600 > 0 ? (((time % 86400) / 3600)  + dialogue.sentence[42] + ( ((time % 86400)/3600) <= 1 ? "  " : ( dialogue.language == "EN" ? dialogue.sentence[279] : "  ")  ) ) : string.Empty ) + 
+			((time % 3600) / 60 > 0 ? (((time % 3600) / 60)  + dialogue.sentence[43] + ( ((time % 3600)/ 60) <= 1 ? "  " : ( dialogue.language == "EN" ? dialogue.sentence[279] : "  ") )) : string.Empty) 
 			+ (( time % 60 > 0 ) ? ((time % 60) + dialogue.sentence[44] + ( (time % 60) <= 1 ? "  " : ( dialogue.language == "EN" ? dialogue.sentence[279] : "  ") )) : string.Empty);
 		
 		return timestr;

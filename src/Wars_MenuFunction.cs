@@ -447,7 +447,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 		Wars_LocalGunData target;
 		
 		// A gunID of -1 means the mount is cleared. The slot is nulled before the old object is
-		// destroyed, and displacement is not recalculated on this path.
+		// destroyed, and displacement is recalculated without the gun.
 		if(buffer.gunID == -1){
 			target = data.gunMounted[buffer.sets];
 			data.gunMounted[buffer.sets] = null;
@@ -456,6 +456,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 				Destroy(target.gameObject);
 
 			Resources.UnloadUnusedAssets();
+			docks[buffer.dock].data.displacement = CalculateDisplacement(buffer.dock);
 			return true;
 		}
 		

@@ -342,9 +342,8 @@ public class Wars_NavalGun : MonoBehaviour {
 				    return;
 			    }
 			    // Aims outside ±maxRotY block firing for cannons. Torpedoes and AA machine guns
-			    // get an extra 45 degrees before they are blocked, and AA_GUN types skip this
-			    // first check.
-			    if ( Mathf.Abs( targetAngle ) > shipData.gunSets[gunNum].maxRotY && gunG.gunType != Wars_GlobalGunData.GUNTYPE.SS_TORPEDO && gunG.gunType != Wars_GlobalGunData.GUNTYPE.AA_GUN ) {
+			    // skip this first check and get an extra 45 degrees before they are blocked.
+			    if ( Mathf.Abs( targetAngle ) > shipData.gunSets[gunNum].maxRotY && gunG.gunType != Wars_GlobalGunData.GUNTYPE.SS_TORPEDO && gunG.gunType != Wars_GlobalGunData.GUNTYPE.AA_MACHINEGUN ) {
 				    deadAnlge = true;
 			    }
 			    else {
@@ -436,7 +435,7 @@ public class Wars_NavalGun : MonoBehaviour {
 			float verticalSpeed = 0f;
 			// xlen is the number of ticks the rising part of the arc takes; a negative or zero
 			// barrelAngle gives zero.
-			int xlen = (int)( barrelAngle * gunG.shootForce / ( Physics.gravity.y * gunG.bulletData[gunL.bulletType[shipValue.ammoSetUsing]].droppingForce * fixedTime * -1 ));
+			int xlen = Mathf.Max( 0, (int)( barrelAngle * gunG.shootForce / ( Physics.gravity.y * gunG.bulletData[gunL.bulletType[shipValue.ammoSetUsing]].droppingForce * fixedTime * -1 )));
 			int temp = xlen;
 			int zlen = 0;
 			// Falling starts only once the rise has used up all of its ticks. The drop is then

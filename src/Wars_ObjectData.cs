@@ -116,14 +116,14 @@ public class Wars_ObjectData : MonoBehaviour {
         for (int i = 0; i < gunSets.Length; i++)
         {
             // A gun's availableType always holds six flags. Existing flags are copied into the new
-            // array, so a longer array throws when its seventh flag is copied. A null element
-            // skips this check, but its mainGun is still read just below.
+            // array, and flags past the sixth are dropped. A null element skips this check, but
+            // its mainGun is still read just below.
             if (gunSets[i] != null && gunSets[i].availableType.Length != 6)
             {
                 bool[] t = gunSets[i].availableType;
 
                 gunSets[i].availableType = new bool[6];
-                for (int a = 0; a < t.Length; a++)
+                for (int a = 0; a < t.Length && a < 6; a++)
                 {
                     gunSets[i].availableType[a] = t[a];
                 }
@@ -204,12 +204,12 @@ public class Wars_ObjectData : MonoBehaviour {
             if (shipData[0].nation < 0 || shipData[0].nation > 7)
                 shipData[0].nation = 0;
 
-            // Max is raised to min before min is clamped. With min -5 and max -8, the result is
-            // min 0 and max -5.
-            if (shipData[0].camMaxDis < shipData[0].camMinDis)
-                shipData[0].camMaxDis = shipData[0].camMinDis;
+            // Min is clamped before max is raised to it. With min -5 and max -8, the result is
+            // min 0 and max 0.
             if (shipData[0].camMinDis < 0)
                 shipData[0].camMinDis = 0;
+            if (shipData[0].camMaxDis < shipData[0].camMinDis)
+                shipData[0].camMaxDis = shipData[0].camMinDis;
 
             if (shipData[0].centerHeightMenu < 0)
                 shipData[0].centerHeightMenu = 0;

@@ -313,12 +313,13 @@ public class Wars_SceneManage : MonoBehaviour {
 
 		o = Instantiate(Resources.Load("Objects/HitBox/"+shipData[ship].hitboxPath,typeof(GameObject)))as GameObject;//點擊盒
 		// The local ship's own hitbox is disabled so it cannot be clicked. In solo play a ship
-		// taking the player's name in another slot gets a suffix, so later name checks no longer
-		// match it.
+		// taking the player's name in another slot gets a suffix instead, so later name checks no
+		// longer match it and it stays clickable.
 		if(p.gameObject.name == dialogue.playerName){
-			o.collider.enabled = false;
 			if(!dialogue.multi && playerNum != 0){
 				p.gameObject.name += dialogue.sentence[123];
+			}else{
+				o.collider.enabled = false;
 			}
 		}
 		p.clickBox = o.collider;//給予
@@ -334,7 +335,7 @@ public class Wars_SceneManage : MonoBehaviour {
 			o.GetComponent<Wars_ApplyData>().ApplyObjects(p.transform);
 		}
 
-		p.shipSteam = new Wars_ShipParticles[o.GetComponent<Wars_ApplyData>().shipSteam.Length];
+		p.shipSteam = new Wars_ShipParticles[o.GetComponent<Wars_ApplyData>() != null ? o.GetComponent<Wars_ApplyData>().shipSteam.Length : 0];
 		for(int i = 0;i < p.shipSteam.Length;i++){
 			p.shipSteam[i] = (Instantiate(Resources.Load<GameObject>(path.shipSteam[shipData[ship].shipData[0].steamUse[i]]))as GameObject).GetComponent<Wars_ShipParticles>();
 			p.shipSteam[i].transform.parent = o.GetComponent<Wars_ApplyData>().shipSteam[i].parent;
@@ -581,8 +582,8 @@ public class Wars_SceneManage : MonoBehaviour {
 			CalculateDisplacement(buffer.playerNum);
 			return true;
 		}
-		// Reached only when the slot already holds a gun.
-		return false;
+		// Reached only when the slot already holds a gun: the repeated message is dropped.
+		return true;
 	}
 
 	private bool AssignArmorToShip(ArmorBuffer buffer){

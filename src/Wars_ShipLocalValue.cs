@@ -95,11 +95,8 @@ public class Wars_ShipLocalValue : MonoBehaviour {
 		beltRight = new float[3];
 		diving = false;
 		
-		// The assignment flags are kept when their length already matches, so flags set earlier
-		// survive a reapply.
-		if(gunAssinged == null || gunAssinged.Length != gunMounted.Length){
-			gunAssinged = new bool[gunMounted.Length];
-		}
+		// The assignment flags are cleared with the guns they describe.
+		gunAssinged = new bool[gunMounted.Length];
 		
 		// Submarines start with 55% of their dive duration, e.g. a duration of 100 gives a
 		// diveTime of 55.

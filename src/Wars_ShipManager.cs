@@ -122,11 +122,6 @@ public class Wars_ShipManager : MonoBehaviour {
 			// runs out.
 			if(lastHP != mainValue.hp && timer == 0){
 				timer = 1;
-				// The officer line plays only when hp crosses the 35% mark during that window, and
-				// only for the locally controlled ship.
-				if(((float)lastHP / (float)mainData.maxHp) > 0.35f && ((float)mainValue.hp / (float)mainData.maxHp) <= 0.35f && mainValue.controller.controlObject == mainValue && mainValue.controller.officer != null){
-					mainValue.controller.officer.QueueOfficerAudio(7);
-				}
 			}
 			
 			if(smoke != null ){
@@ -151,6 +146,11 @@ public class Wars_ShipManager : MonoBehaviour {
 			}
 			if(timer < 0){
 				timer = 0;
+				// The officer line plays only when hp crossed the 35% mark during that window, and
+				// only for the locally controlled ship.
+				if(((float)lastHP / (float)mainData.maxHp) > 0.35f && ((float)mainValue.hp / (float)mainData.maxHp) <= 0.35f && mainValue.controller.controlObject == mainValue && mainValue.controller.officer != null){
+					mainValue.controller.officer.QueueOfficerAudio(7);
+				}
 				lastHP = mainValue.hp;
 			}
 		}
@@ -295,6 +295,10 @@ public class Wars_ShipManager : MonoBehaviour {
 							}
 						}
 					}
+				}
+			}else if(transform.position.y > -0.2f && mainValue.surfacePartE.Length > 0 && mainValue.surfacePartE[0] != null && !mainValue.surfacePartE[0].emit){
+				for(int a = 0; a < mainValue.surfacePartE.Length; a++){
+					mainValue.surfacePartE[a].emit = true;
 				}
 			}
 	

@@ -62,7 +62,13 @@ public class MenuModifyTests
 		Assert.Equal(new object[] { 0, 0, 1, 7 }, run.Sent("PlayerSellGun"));
 		run.Do("rpc DockGunDataUpdate 0 0 1 -1 0 0 0 0", "rpc ModifiedDisplacement 0 1776 4250");
 		Assert.Null(Wars_SceneElements.docks[0].data.gunMounted[1]);
+		Assert.Equal(1776, Wars_SceneElements.docks[0].data.displacement);
 		Assert.Equal(string.Empty, menu.slot[1].slotName.text);
+		Assert.Empty(menu.messageBuffer);
+
+		// A buy into a set that the server fills meanwhile shows box 202 alone.
+		run.Do("click 3 40", "click 3 1", "click 3 8", "rpc DockGunDataUpdate 0 0 1 0 0 100 1 50", "click 3 102", "click 1 0");
+		Assert.Equal(202, Boxes(run).Last());
 		Assert.Empty(menu.messageBuffer);
 	}
 
