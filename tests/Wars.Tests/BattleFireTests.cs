@@ -33,6 +33,26 @@ public class BattleFireTests
 		run.Do("frames 300", "key Space");
 		Assert.Equal(150f, Yaw(front), 3);
 		Assert.Equal(new[] { 100, 98 }, new[] { front.bullets[0], rear.bullets[0] });
+		// An AA machine gun there gets 45° more before it is blocked.
+		front.gunData.gunType = Wars_GlobalGunData.GUNTYPE.AA_MACHINEGUN;
+		try { run.Do("frames 5"); Assert.False(front.gunObject.deadAnlge); }
+		finally { front.gunData.gunType = Wars_GlobalGunData.GUNTYPE.SHIP_CANNON; }
+	}
+
+	[Fact]
+	public void AGunReloadingInHalfASecondHasItsBulletsAndFires()
+	{
+		Wars_GlobalGunData data = Resources.Load<Wars_GlobalGunData>("Objects/GunData/Gun_5inch");
+		float reload = data.maxReload;
+		data.maxReload = 0.5f;
+		try
+		{
+			var run = new Run("BattleMap01", null, "multi");
+			run.Do(Destroyer(0, "Player", "(0,0,0)", 0, 1));
+			run.Do("frames 10", "key Space");
+			Assert.Contains(Ship("Player").gunMounted[0].data.bulletPool, b => b.gameObject.activeSelf);
+		}
+		finally { data.maxReload = reload; }
 	}
 
 	[Fact]

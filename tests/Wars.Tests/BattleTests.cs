@@ -65,6 +65,17 @@ public class BattleTests
 		Assert.NotNull(Ship("Enemy").GetComponentInChildren<Wars_AIObject>());
 		Assert.Equal(new[] { Ship("Player") }, scene.teamA);
 		Assert.Equal(new[] { Ship("Enemy") }, scene.teamB);
+
+		// A model without its apply data still makes a ship, with no steam.
+		Object.DestroyImmediate(Resources.Load<GameObject>("Objects/Model/Submarine_KM").GetComponent<Wars_ApplyData>());
+		try
+		{
+			run = new Run("BattleMap01", null, "mission");
+			run.Do(Submarine(0, "Player", "(0,0,0)", 0, 1));
+			Assert.True(Ship("Player").gameObject.activeSelf);
+			Assert.Empty(Ship("Player").shipSteam);
+		}
+		finally { Resources.Root = Resources.Root; } // reloads the data files
 	}
 
 	[Fact]
@@ -105,6 +116,9 @@ public class BattleTests
 		Assert.Equal(new float[] { 60, 0, 60 }, player.beltLeft);
 		Assert.Equal("HP 1400/1500  Deck 30/60/60  Belt L 60/0/60  R 60/60/60", run.Find<Wars_ShipControls>().armorText.text);
 		Assert.Contains(officer.audioQueue, e => e.audioNum == 8);
+		// Two more hits within that second take hp below 35%: the officer says so once it has passed.
+		run.Do("rpc PlayerBattleStatusUpdate 30 60 60 60 0 60 60 60 60 1000 1 0", "rpc PlayerBattleStatusUpdate 30 60 60 60 0 60 60 60 60 500 1 0", "frames 60");
+		Assert.Contains(officer.audioQueue, e => e.audioNum == 7);
 		// 17.5% of hp gives half power: full throttle reaches half the top speed.
 		run.Do("rpc PlayerBattleStatusUpdate 30 60 60 60 0 60 60 60 60 262 1 0", "keydown W", "frames 1500");
 		Assert.InRange(player.trueSpeed, 15.5f, 16f);
