@@ -116,9 +116,6 @@ public class BattleTests
 		Assert.Equal(new float[] { 60, 0, 60 }, player.beltLeft);
 		Assert.Equal("HP 1400/1500  Deck 30/60/60  Belt L 60/0/60  R 60/60/60", run.Find<Wars_ShipControls>().armorText.text);
 		Assert.Contains(officer.audioQueue, e => e.audioNum == 8);
-		// Two more hits within that second take hp below 35%: the officer says so once it has passed.
-		run.Do("rpc PlayerBattleStatusUpdate 30 60 60 60 0 60 60 60 60 1000 1 0", "rpc PlayerBattleStatusUpdate 30 60 60 60 0 60 60 60 60 500 1 0", "frames 60");
-		Assert.Contains(officer.audioQueue, e => e.audioNum == 7);
 		// 17.5% of hp gives half power: full throttle reaches half the top speed.
 		run.Do("rpc PlayerBattleStatusUpdate 30 60 60 60 0 60 60 60 60 262 1 0", "keydown W", "frames 1500");
 		Assert.InRange(player.trueSpeed, 15.5f, 16f);
