@@ -26,8 +26,8 @@ public class Wars_LogoScene : Wars_SceneElements {
 				}
 				// The language pack prefab is renamed without Unity's "(Clone)" suffix, which
 				// keeps its name as "Dialogue_" plus the language code.
-				GameObject aaa = Instantiate ( Resources.Load<GameObject> ( "Logics/Dialogue_" + language ) ) as GameObject;
-				aaa.name = "Dialogue_" + language;
+				GameObject languagePack = Instantiate ( Resources.Load<GameObject> ( "Logics/Dialogue_" + language ) ) as GameObject;
+				languagePack.name = "Dialogue_" + language;
 		//---------------------------language---------------------------
 
 		InitializationElements ( true );
