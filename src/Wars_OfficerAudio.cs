@@ -95,8 +95,8 @@ public class Wars_OfficerAudio : MonoBehaviour {
 	}
 
 	public void LoadOfficerData(int load, Wars_SceneElements scaler) { //0, 1, 2...|Scaler: scale gui element with screen
-        scaler.ScaleFrontSize(this.officerName);
-        scaler.ScaleFrontSize(this.dialogueText);
+        scaler.ScaleFontSize(this.officerName);
+        scaler.ScaleFontSize(this.dialogueText);
         scaler.ScaleGUITexture(this.officerIcon);
         scaler.ScaleGUITexture(this.officerBoard.guiTexture);
         scaler.ScaleGUITexture(this.dialogueBG);

@@ -48,7 +48,7 @@ public class Wars_SceneElements : MonoBehaviour {
 		InitializeButtons ( messButton, loadTexture );
 		if ( textUse != null ) {
 			for ( int i = 0; i < textUse.Length; i++ ) {
-				if ( textUse[i] != null ) ScaleFrontSize ( textUse[i] );
+				if ( textUse[i] != null ) ScaleFontSize ( textUse[i] );
 			}
 		}
 		if ( nonLanguageBG != null ) {
@@ -67,7 +67,7 @@ public class Wars_SceneElements : MonoBehaviour {
 		}
 	}
 
-	public void ScaleFrontSize ( GUIText text ) {
+	public void ScaleFontSize ( GUIText text ) {
 		text.fontSize = SetOnGUIResolution ( text.fontSize );
 		text.pixelOffset = SetOnGUIResolution ( text.pixelOffset );
 	}
