@@ -67,7 +67,7 @@ namespace UnityEngine
 				if (!c.enabled) continue;
 				Transform t = c.transform;
 				Vector3 o = t.InverseTransformPoint(ray.origin) - c.center, d = t.InverseTransformDirection(ray.direction);
-				Vector3 s = Vector3.Scale(c.size, Vector3.one) / 2;
+				Vector3 s = c.size / 2;
 				float tmin = 0, tmax = best; int axis = -1; float sign = 1;
 				bool miss = false;
 				for (int i = 0; i < 3 && !miss; i++)
