@@ -553,62 +553,62 @@ public class Wars_ChatRoom : Wars_SceneElements
 	/// </summary>
 	public void UpdateChatContent()
 	{
-		int looper = 0;
+		int entry = 0;
 
 		// Display slots textUse[5] to textUse[12] are the eight visible lines, with the newest
 		// message drawn first.
-		for (int looper2 = 5; looper2 < 13; looper2++)
+		for (int line = 5; line < 13; line++)
 		{
-			// looper carries over between lines. It scans forward from the scroll offset to the
+			// entry carries over between lines. It scans forward from the scroll offset to the
 			// next message the current channel shows, so hidden types take no line.
-			for (; looper + this.currentPosition < Wars_ChatRoom.chatSize; looper++)
+			for (; entry + this.currentPosition < Wars_ChatRoom.chatSize; entry++)
 			{  
-				if (Wars_ChatRoom.displayChannel [this.buttonChannel [this.currentChannel]].Contains (Wars_ChatRoom.chatMessageType [looper + this.currentPosition]))
+				if (Wars_ChatRoom.displayChannel [this.buttonChannel [this.currentChannel]].Contains (Wars_ChatRoom.chatMessageType [entry + this.currentPosition]))
 				{
 					break;
 				}
 			}
 
 			// When the scan runs off the end of the history, the remaining lines are blanked.
-			if (looper + this.currentPosition < Wars_ChatRoom.chatSize)
+			if (entry + this.currentPosition < Wars_ChatRoom.chatSize)
 			{
-				this.textUse [looper2].text = this.GenerateChatContent (Wars_ChatRoom.chatMessageName [looper + this.currentPosition], Wars_ChatRoom.chatMessageContent [looper + this.currentPosition]);
+				this.textUse [line].text = this.GenerateChatContent (Wars_ChatRoom.chatMessageName [entry + this.currentPosition], Wars_ChatRoom.chatMessageContent [entry + this.currentPosition]);
 
 				// Normal messages are coloured by matching their type against the channel values.
 				// Notices use their own colours.
-				if (Wars_ChatRoom.chatMessageType [looper + this.currentPosition] == this.buttonChannel [0])
+				if (Wars_ChatRoom.chatMessageType [entry + this.currentPosition] == this.buttonChannel [0])
 				{
-					this.textUse [looper2].color = this.allColor ;
+					this.textUse [line].color = this.allColor ;
 				}
-				else if (Wars_ChatRoom.chatMessageType [looper + this.currentPosition] == this.buttonChannel [1])
+				else if (Wars_ChatRoom.chatMessageType [entry + this.currentPosition] == this.buttonChannel [1])
 				{
-					this.textUse [looper2].color = this.nativeColor;
+					this.textUse [line].color = this.nativeColor;
 				}
-				else if (Wars_ChatRoom.chatMessageType [looper + this.currentPosition] == this.buttonChannel [2])
+				else if (Wars_ChatRoom.chatMessageType [entry + this.currentPosition] == this.buttonChannel [2])
 				{
-					this.textUse [looper2].color = this.squadColor;
+					this.textUse [line].color = this.squadColor;
 				}
-				else if (Wars_ChatRoom.chatMessageType [looper + this.currentPosition] == -1)//獨占消息
+				else if (Wars_ChatRoom.chatMessageType [entry + this.currentPosition] == -1)//獨占消息
 				{
-					this.textUse [looper2].color = this.warningColor;
+					this.textUse [line].color = this.warningColor;
 				}
-				else if (Wars_ChatRoom.chatMessageType [looper + this.currentPosition] == -2)//公告訊息
+				else if (Wars_ChatRoom.chatMessageType [entry + this.currentPosition] == -2)//公告訊息
 				{
-					this.textUse [looper2].color = this.announceColor;
+					this.textUse [line].color = this.announceColor;
 				}
-				else if (Wars_ChatRoom.chatMessageType [looper + this.currentPosition] == -3)//事件訊息
+				else if (Wars_ChatRoom.chatMessageType [entry + this.currentPosition] == -3)//事件訊息
 				{
-					this.textUse [looper2].color = this.eventColor;
+					this.textUse [line].color = this.eventColor;
 				}
 			}
 			else
 			{
-				this.textUse [looper2].text = string.Empty;
+				this.textUse [line].text = string.Empty;
 			}
 
 
 			// Steps past the message just drawn so the next line resumes the scan after it.
-			looper++;
+			entry++;
 		}
 	}
 
