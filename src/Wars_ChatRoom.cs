@@ -466,13 +466,12 @@ public class Wars_ChatRoom : Wars_SceneElements
 		Wars_ChatRoom.chatMessageType [0] = type;
 
 		this.textUse [5].text = this.GenerateChatContent (name, content);
-		Rect tempRect = this.textUse[5].GetScreenRect();
 
 		// Wrapping: the rendered line is shortened until it fits the content field. The head stays
 		// in slot 0 as content only, so the "name : " prefix is taken off the cut length. The rest
 		// is inserted recursively as a nameless message, which pushes the head to slot 1 above it.
 		// This repeats until every piece fits.
-		if (tempRect.width > this.chatContentField.width)
+		if (this.textUse[5].GetScreenRect().width > this.chatContentField.width)
 		{
 			//作弊写法，单纯为了避免递归时超过边界后再判定导致咔的一下
 
