@@ -49,7 +49,7 @@ public class Wars_NewsBoard : Wars_SceneElements
                 // so the memory is freed and not just left unreferenced.
                 for (int i = 0; i < nonLanguageBG.Length; i++)
                 {
-                    Resources.UnloadAsset(nonLanguageBG[i].texture as Object);
+                    Resources.UnloadAsset(nonLanguageBG[i].texture);
                     nonLanguageBG[i] = null;
                 }
 
