@@ -70,13 +70,13 @@ public class Wars_SceneManage : MonoBehaviour {
 		public int level;
 		public Vector3 pos;
 		public float rot;
-		public ShipBuffer(int pn,string name,string sq,int level,Vector3 df,float dm){
+		public ShipBuffer(int pn,string name,string sq,int level,Vector3 position,float rotY){
 			playerNum = pn;
 			shipName = name;
 			squad = sq;
 			this.level = level;
-			pos = df;
-			rot = dm;
+			pos = position;
+			rot = rotY;
 		}
 	}
 	public List<ShipBuffer> shipBuffer;
@@ -116,7 +116,7 @@ public class Wars_SceneManage : MonoBehaviour {
 	private int gunBufferCount;
 	private int armBufferCount;
 	private int shipBufferCount;
-	private int shiStatusCount;
+	private int shipStatusCount;
 	//--------------------------
 	private Wars_ResourcePath path;
 	private Wars_MissionData missionData;
@@ -239,13 +239,13 @@ public class Wars_SceneManage : MonoBehaviour {
 			}
 		}
 		if(shipStatus.Count > 0){
-			if(ApplyStatusToShip(shipStatus[shiStatusCount])){
-				shipStatus.Remove(shipStatus[shiStatusCount]);
+			if(ApplyStatusToShip(shipStatus[shipStatusCount])){
+				shipStatus.Remove(shipStatus[shipStatusCount]);
 			}else{
-				shiStatusCount++;
+				shipStatusCount++;
 			}
-			if(shiStatusCount >= shipStatus.Count){
-				shiStatusCount = 0;
+			if(shipStatusCount >= shipStatus.Count){
+				shipStatusCount = 0;
 			}
 		}
 		//multi thread
@@ -412,25 +412,25 @@ public class Wars_SceneManage : MonoBehaviour {
 				if(gunData[gun].bulletUsed[i]){
 					//共通np資料
 					if(bulletData[gunData[gun].bulletDataID[i]] == null){
-						GameObject buffer = Instantiate(Resources.Load(path.bulletData[gunData[gun].bulletDataID[i]],typeof(GameObject)))as GameObject;
-						buffer.transform.parent = this.transform;
-						bulletData[gunData[gun].bulletDataID[i]] = buffer.GetComponent<Wars_BulletData>();
+						GameObject instance = Instantiate(Resources.Load(path.bulletData[gunData[gun].bulletDataID[i]],typeof(GameObject)))as GameObject;
+						instance.transform.parent = this.transform;
+						bulletData[gunData[gun].bulletDataID[i]] = instance.GetComponent<Wars_BulletData>();
 						if(bulletSpray[bulletData[gunData[gun].bulletDataID[i]].hitParticlesID[0]] == null){
-							buffer = Instantiate(Resources.Load(path.sprayData[bulletData[gunData[gun].bulletDataID[i]].hitParticlesID[0]],typeof(GameObject)))as GameObject;
-							buffer.transform.parent = this.transform;
-							bulletSpray[bulletData[gunData[gun].bulletDataID[i]].hitParticlesID[0]] = buffer.GetComponent<Wars_HitParticles>();
+							instance = Instantiate(Resources.Load(path.sprayData[bulletData[gunData[gun].bulletDataID[i]].hitParticlesID[0]],typeof(GameObject)))as GameObject;
+							instance.transform.parent = this.transform;
+							bulletSpray[bulletData[gunData[gun].bulletDataID[i]].hitParticlesID[0]] = instance.GetComponent<Wars_HitParticles>();
 						}
 						bulletData[gunData[gun].bulletDataID[i]].hitParticles[0] = bulletSpray[bulletData[gunData[gun].bulletDataID[i]].hitParticlesID[0]];
 						if(bulletMetals[bulletData[gunData[gun].bulletDataID[i]].hitParticlesID[1]] == null){
-							buffer = Instantiate(Resources.Load(path.hitMetalData[bulletData[gunData[gun].bulletDataID[i]].hitParticlesID[1]],typeof(GameObject)))as GameObject;
-							buffer.transform.parent = this.transform;
-							bulletMetals[bulletData[gunData[gun].bulletDataID[i]].hitParticlesID[1]] = buffer.GetComponent<Wars_HitParticles>();
+							instance = Instantiate(Resources.Load(path.hitMetalData[bulletData[gunData[gun].bulletDataID[i]].hitParticlesID[1]],typeof(GameObject)))as GameObject;
+							instance.transform.parent = this.transform;
+							bulletMetals[bulletData[gunData[gun].bulletDataID[i]].hitParticlesID[1]] = instance.GetComponent<Wars_HitParticles>();
 						}
 						bulletData[gunData[gun].bulletDataID[i]].hitParticles[1] = bulletMetals[bulletData[gunData[gun].bulletDataID[i]].hitParticlesID[1]];
 						if(bulletGround[bulletData[gunData[gun].bulletDataID[i]].hitParticlesID[2]] == null){
-							buffer = Instantiate(Resources.Load(path.hitGroundData[bulletData[gunData[gun].bulletDataID[i]].hitParticlesID[2]],typeof(GameObject)))as GameObject;
-							buffer.transform.parent = this.transform;
-							bulletGround[bulletData[gunData[gun].bulletDataID[i]].hitParticlesID[2]] = buffer.GetComponent<Wars_HitParticles>();
+							instance = Instantiate(Resources.Load(path.hitGroundData[bulletData[gunData[gun].bulletDataID[i]].hitParticlesID[2]],typeof(GameObject)))as GameObject;
+							instance.transform.parent = this.transform;
+							bulletGround[bulletData[gunData[gun].bulletDataID[i]].hitParticlesID[2]] = instance.GetComponent<Wars_HitParticles>();
 						}
 						bulletData[gunData[gun].bulletDataID[i]].hitParticles[2] = bulletGround[bulletData[gunData[gun].bulletDataID[i]].hitParticlesID[2]];
 					}
@@ -439,9 +439,9 @@ public class Wars_SceneManage : MonoBehaviour {
 			}
 		}
 		//放入buffer
-		GunsBuffer buffer2 = new GunsBuffer(gun,sets,playerNum,typeA,bulletA,typeB,bulletB);
-		if(!AssignGunToObject(buffer2)){
-			gunBuffer.Add(buffer2);
+		GunsBuffer buffer = new GunsBuffer(gun,sets,playerNum,typeA,bulletA,typeB,bulletB);
+		if(!AssignGunToObject(buffer)){
+			gunBuffer.Add(buffer);
 		}else{
 			return;
 		}
@@ -453,7 +453,7 @@ public class Wars_SceneManage : MonoBehaviour {
 		}
 		int objNum = toObjNum.IndexOf(buffer.p);
 		// Index of the shooter, -1 when the shooter is not a known ship.
-		int sea = toObjNum.IndexOf(buffer.s);
+		int shooterNum = toObjNum.IndexOf(buffer.s);
 
 		// Damage to the local ship: under 1% of max HP and over 5% queue different officer lines;
 		// between 1% and 5% queues nothing. Example: 300 lost from 10000 max is 3%, so no line.
@@ -467,7 +467,7 @@ public class Wars_SceneManage : MonoBehaviour {
 		}
 		// The local ship fired: a sinking, a glancing hit under 1% and any other hit each get
 		// their own line. This must run before hp is overwritten below, or the difference is lost.
-		if(sea != -1 && playerObj[sea] == player && GetComponent<Wars_ShipControls>().officer != null){
+		if(shooterNum != -1 && playerObj[shooterNum] == player && GetComponent<Wars_ShipControls>().officer != null){
 			if(buffer.hp <= 0){
 				GetComponent<Wars_ShipControls>().officer.QueueOfficerAudio(9);
 			}else if((float)(playerObj[objNum].hp - buffer.hp)/(float)(playerObj[objNum].shipData.maxHp) < 0.01f){
@@ -610,28 +610,28 @@ public class Wars_SceneManage : MonoBehaviour {
 			return;
 		}
 		//加上砲的設備
-		int wei = 0;
+		int gunWeight = 0;
 		for(int i = 0;i < playerObj[objNum].shipData.gunSets.Length;i++){
 			if(playerObj[objNum].gunMounted[i] != null){
-				wei += playerObj[objNum].gunMounted[i].gunData.weight;
+				gunWeight += playerObj[objNum].gunMounted[i].gunData.weight;
 				// Integer division: bullets are counted in whole groups of gunData.bind before
 				// weight is added, so 25 rounds with bind 10 and weightPerBind 3 add 6, not 7.5. A
 				// bind of zero would throw.
-				wei += playerObj[objNum].gunMounted[i].bullets[0]/playerObj[objNum].gunMounted[i].gunData.bind * playerObj[objNum].gunMounted[i].gunData.weightPerBind;
-				wei += playerObj[objNum].gunMounted[i].bullets[1]/playerObj[objNum].gunMounted[i].gunData.bind * playerObj[objNum].gunMounted[i].gunData.weightPerBind;
+				gunWeight += playerObj[objNum].gunMounted[i].bullets[0]/playerObj[objNum].gunMounted[i].gunData.bind * playerObj[objNum].gunMounted[i].gunData.weightPerBind;
+				gunWeight += playerObj[objNum].gunMounted[i].bullets[1]/playerObj[objNum].gunMounted[i].gunData.bind * playerObj[objNum].gunMounted[i].gunData.weightPerBind;
 			}
 		}
 		//add armor
-		int wei2 = 0;
+		int armorWeight = 0;
 		for(int i = 0;i < 3;i++){
-			wei2 += playerObj[objNum].deckArmor[i] * playerObj[objNum].shipData.shipData[0].armorWeightDeck;
-			wei2 += playerObj[objNum].beltArmor[i] * playerObj[objNum].shipData.shipData[0].armorWeightBelt;
+			armorWeight += playerObj[objNum].deckArmor[i] * playerObj[objNum].shipData.shipData[0].armorWeightDeck;
+			armorWeight += playerObj[objNum].beltArmor[i] * playerObj[objNum].shipData.shipData[0].armorWeightBelt;
 		}
 		// A ship only enters play once its declared displacement exactly equals minDisplace plus
 		// gun and armour weight. It stays inactive while any buffered ship, gun or armour message
 		// is still outstanding. Example: minDisplace 8000, guns 1200, armour 800 needs
 		// displacement 10000.
-		if(playerObj[objNum].shipData.shipData[0].minDisplace + wei + wei2 == playerObj[objNum].displacement){
+		if(playerObj[objNum].shipData.shipData[0].minDisplace + gunWeight + armorWeight == playerObj[objNum].displacement){
 			for(int i = 0;i < playerObj[objNum].gunMounted.Length;i++){
 				if(playerObj[objNum].gunMounted[i] != null){
 					playerObj[objNum].gunMounted[i].GetComponent<Wars_NavalGun>().ApplyDataToGun(playerObj[objNum],i);
@@ -735,11 +735,11 @@ public class Wars_SceneManage : MonoBehaviour {
 			return;
 		}
 		playerObj[objNum].sunk = true;
-		// be is true when the front armour is weaker than the rear, and le when the left belt is
+		// weakFront is true when the front armour is weaker than the rear, and weakLeft when the left belt is
 		// weaker than the right. These flags choose how the ship goes down.
-		bool be = (playerObj[objNum].deck[0] + playerObj[objNum].beltLeft[0] + playerObj[objNum].beltRight[0]) < playerObj[objNum].deck[2] + playerObj[objNum].beltLeft[2] + playerObj[objNum].beltRight[2];//less ahead
-		bool le = playerObj[objNum].beltLeft[0] + playerObj[objNum].beltLeft[1] + playerObj[objNum].beltLeft[2] < playerObj[objNum].beltRight[0] + playerObj[objNum].beltRight[1] + playerObj[objNum].beltRight[2];//less right
-		bool mag = playerObj[objNum].GetComponent<Wars_ShipManager>().ShipSunkDamagePart(be,le);
+		bool weakFront = (playerObj[objNum].deck[0] + playerObj[objNum].beltLeft[0] + playerObj[objNum].beltRight[0]) < playerObj[objNum].deck[2] + playerObj[objNum].beltLeft[2] + playerObj[objNum].beltRight[2];//less ahead
+		bool weakLeft = playerObj[objNum].beltLeft[0] + playerObj[objNum].beltLeft[1] + playerObj[objNum].beltLeft[2] < playerObj[objNum].beltRight[0] + playerObj[objNum].beltRight[1] + playerObj[objNum].beltRight[2];//less right
+		bool explodes = playerObj[objNum].GetComponent<Wars_ShipManager>().ShipSunkDamagePart(weakFront,weakLeft);
 
 		if(playerObj[objNum] == player){
 			GetComponent<Wars_ShipControls>().PlayerShipSunk();
@@ -752,7 +752,7 @@ public class Wars_SceneManage : MonoBehaviour {
 		}else{
 			playerObj[objNum].clickBox.enabled = false;
 		}
-		if(mag){
+		if(explodes){
 			// The magazine explosion plays only while the ship is still near the surface. An idle
 			// pooled particle system is reused before a new one is added.
 			if(playerObj[objNum].transform.position.y > -0.5f){

@@ -28,7 +28,7 @@ public class Wars_ShipManager : MonoBehaviour {
 	
 	public float sunkDelay = 0;
 	
-	bool font = false;
+	bool front = false;
 	bool left = false;
 	
 	float targetDepth = 0;
@@ -380,15 +380,15 @@ public class Wars_ShipManager : MonoBehaviour {
 		}
 	}
 	
-	public bool ShipSunkDamagePart(bool font, bool left){
-		this.font = font;
+	public bool ShipSunkDamagePart(bool front, bool left){
+		this.front = front;
 		this.left = left;
 		sunkSpeed = 0.05f;
 		// A 5.5-second delay before sinking applies only when the last recorded hp was above 38%;
 		// the return value reports that case.
-		bool played =  ((lastHP / (maxHP *1f)) > 0.38f) ?true:false;
-		sunkDelay = played ?5.5f:0;
-		return played;
+		bool explodes =  ((lastHP / (maxHP *1f)) > 0.38f) ?true:false;
+		sunkDelay = explodes ?5.5f:0;
+		return explodes;
 	}
 	
 	void SunkMotion(){
@@ -400,7 +400,7 @@ public class Wars_ShipManager : MonoBehaviour {
 		);
 		Quaternion newrt = rigidbody.rotation;
 		newrt = Quaternion.Euler(new Vector3(
-			(newrt.eulerAngles.x + ((!font)? -0.5f * Time.deltaTime : 0.5f* Time.deltaTime)), 
+			(newrt.eulerAngles.x + ((!front)? -0.5f * Time.deltaTime : 0.5f* Time.deltaTime)), 
 			rigidbody.rotation.eulerAngles.y, 
 			(rigidbody.rotation.eulerAngles.z + ((!left)? -0.5f * Time.deltaTime : 0.5f* Time.deltaTime))
 		));
