@@ -23,7 +23,7 @@ public class Wars_BulletsControl : MonoBehaviour {
 
 	public bool d;
 	bool underWater;
-	bool hitted;
+	bool hasHit;
 	bool bounce;
 	float bounceOff;
 	Vector3 lastPos;
@@ -51,7 +51,7 @@ public class Wars_BulletsControl : MonoBehaviour {
 		hitWater = false;
 		underWater = false;
 		shooting = true;
-		hitted = false;
+		hasHit = false;
 		bounce = false;
 		bounceOff = b;
 
@@ -297,13 +297,13 @@ public class Wars_BulletsControl : MonoBehaviour {
 			return;
 		}
 
-		Wars_ShipLocalValue got = target.transform.root.GetComponent<Wars_ShipLocalValue>();
+		Wars_ShipLocalValue hitShip = target.transform.root.GetComponent<Wars_ShipLocalValue>();
 
-		if (got == null) {
+		if (hitShip == null) {
 			return;
 		}
 
-		if (got.shipData.shipData[0].type != Wars_ObjectData.ShipValues.HULLClASSIFICATION.SS) {
+		if (hitShip.shipData.shipData[0].type != Wars_ObjectData.ShipValues.HULLClASSIFICATION.SS) {
 			return;
 		}
 
@@ -327,9 +327,9 @@ public class Wars_BulletsControl : MonoBehaviour {
 		// Above and right pick which armour and side the controller damages; right is true when
 		// the point is on the ship's local negative x.
 		bool above = transform.position.y > target.transform.root.position.y ? true : false;
-		bool right = got.transform.InverseTransformPoint(transform.position).x < 0.0f ? true : false;
+		bool right = hitShip.transform.InverseTransformPoint(transform.position).x < 0.0f ? true : false;
 
-		shooter.transform.root.GetComponent<Wars_ShipLocalValue>().controller.BulletHitShip(shipLayer, hitID, above, right, shooter.transform.root.GetComponent<Wars_ShipLocalValue>(), got, shooter.gunNum, bulletType, bounceOff);
+		shooter.transform.root.GetComponent<Wars_ShipLocalValue>().controller.BulletHitShip(shipLayer, hitID, above, right, shooter.transform.root.GetComponent<Wars_ShipLocalValue>(), hitShip, shooter.gunNum, bulletType, bounceOff);
 		gameObject.SetActive(false);
 		transform.parent = shooter.transform;
 		shooting = false;
@@ -369,12 +369,12 @@ public class Wars_BulletsControl : MonoBehaviour {
 			}
 			gameObject.SetActive(false);
 			transform.parent = shooter.transform;
-			bounce = shooting = hitted = false;
+			bounce = shooting = hasHit = false;
 			return;
 		}
 
-		Wars_ShipLocalValue got = target.root.GetComponent<Wars_ShipLocalValue>();
-		if (got == null) {
+		Wars_ShipLocalValue hitShip = target.root.GetComponent<Wars_ShipLocalValue>();
+		if (hitShip == null) {
 			if (useData.pathType == 0) {
 				Vector3 vec = contactPos;
 				if (vec.y < 0.0f) {
@@ -391,11 +391,11 @@ public class Wars_BulletsControl : MonoBehaviour {
 			}
 			gameObject.SetActive(false);
 			transform.parent = shooter.transform;
-			bounce = shooting = hitted = false;
+			bounce = shooting = hasHit = false;
 			return;
 		}
 
-		if (target.root != shooter.transform.root && !hitted) {
+		if (target.root != shooter.transform.root && !hasHit) {
 			//Find which bounding box we targeted
 
 			int shipLayer = 0;
@@ -407,39 +407,39 @@ public class Wars_BulletsControl : MonoBehaviour {
 			// Steeper shots are more likely to be deck hits: a 45 degree drop adds 1, so it is
 			// always above, while a level shot is never above.
 			bool above = Mathf.Asin(shootDirection.y) * Mathf.Rad2Deg / 45.0f + Random.value > 1.0f ? true : false;
-			bool right = got.transform.InverseTransformPoint(contactPos).x < 0.0f ? true : false;
+			bool right = hitShip.transform.InverseTransformPoint(contactPos).x < 0.0f ? true : false;
 
 			if (bulletType == 1) {
 				if (above) {
 					// Bounce chance grows with armour thickness over calibre and falls with armour
 					// piercing; with armour 80, gunInch 8 and armorPiercing 1 the threshold is 1 -
 					// (2*1.5)/100 = 0.97, so bounceOff above 0.97 bounces.
-					if (got.deck[shipLayer] > 0.0f && bounceOff > 1.0f - ((got.deckArmor[shipLayer] / 8.0f - shooter.gunG.gunInch) * 1.5f + 10f * (1.0f - shooter.gunG.armorPiercing)) / 100.0f) {
+					if (hitShip.deck[shipLayer] > 0.0f && bounceOff > 1.0f - ((hitShip.deckArmor[shipLayer] / 8.0f - shooter.gunG.gunInch) * 1.5f + 10f * (1.0f - shooter.gunG.armorPiercing)) / 100.0f) {
 						bounce = true;
-						hitted = true;
+						hasHit = true;
 					}
 				} else if (right) {
-					if (got.beltLeft[shipLayer] > 0.0f && bounceOff > 1.0f - ((got.beltArmor[shipLayer] / 8.0f - shooter.gunG.gunInch) * 1.5f + 10f * (1.0f - shooter.gunG.armorPiercing)) / 100.0f) {
+					if (hitShip.beltLeft[shipLayer] > 0.0f && bounceOff > 1.0f - ((hitShip.beltArmor[shipLayer] / 8.0f - shooter.gunG.gunInch) * 1.5f + 10f * (1.0f - shooter.gunG.armorPiercing)) / 100.0f) {
 						bounce = true;
-						hitted = true;
+						hasHit = true;
 					}
 				} else {
-					if (got.beltRight[shipLayer] > 0.0f && bounceOff > 1.0f - ((got.beltArmor[shipLayer] / 8.0f - shooter.gunG.gunInch) * 1.5f + 10f * (1.0f - shooter.gunG.armorPiercing)) / 100.0f) {
+					if (hitShip.beltRight[shipLayer] > 0.0f && bounceOff > 1.0f - ((hitShip.beltArmor[shipLayer] / 8.0f - shooter.gunG.gunInch) * 1.5f + 10f * (1.0f - shooter.gunG.armorPiercing)) / 100.0f) {
 						bounce = true;
-						hitted = true;
+						hasHit = true;
 					}
 				}
 			}
 
-			if (got != null) {
-				if (!got.sunk) {
-						shooter.transform.root.GetComponent<Wars_ShipLocalValue>().controller.BulletHitShip(shipLayer, hitID, above, right, shooter.transform.root.GetComponent<Wars_ShipLocalValue>(), got, shooter.gunNum, bulletType, bounceOff);
+			if (hitShip != null) {
+				if (!hitShip.sunk) {
+						shooter.transform.root.GetComponent<Wars_ShipLocalValue>().controller.BulletHitShip(shipLayer, hitID, above, right, shooter.transform.root.GetComponent<Wars_ShipLocalValue>(), hitShip, shooter.gunNum, bulletType, bounceOff);
 				}
 			}
-			hitted = true;
+			hasHit = true;
 		}
 
-		// A bullet still in its ignore window survives a hit, marked as hitted so it reports no
+		// A bullet still in its ignore window survives a hit, marked as hasHit so it reports no
 		// other; only one past it is retired.
 		if (!bounce && ignoreTime == 0.0f) {
 			if (useData.pathType == 0) {
@@ -458,7 +458,7 @@ public class Wars_BulletsControl : MonoBehaviour {
 			}
 			gameObject.SetActive(false);
 			transform.parent = shooter.transform;
-			bounce = shooting = hitted = false;
+			bounce = shooting = hasHit = false;
 		} else if (bounce) {
 			bounce = false;
 			rigidbody.detectCollisions = false;

@@ -213,10 +213,10 @@ public class Wars_NavalGun : MonoBehaviour {
 			}
 		}		
 
-		Vector3 temp = gunL.data.firePosition[barrelUse].localEulerAngles;
+		Vector3 savedAngles = gunL.data.firePosition[barrelUse].localEulerAngles;
 		// Maps x from 0..1 to -1..1 times spread; for example, x = 0.75 with spread.x = 4 tilts
 		// the barrel 2 degrees. The original angles are restored after the bullet is spawned.
-		gunL.data.firePosition[barrelUse].localEulerAngles = new Vector3( temp.x + ( x - 0.5f ) * 2f * gunG.spread.x , temp.y + ( y - 0.5f ) * 2f * gunG.spread.y , temp.z );	
+		gunL.data.firePosition[barrelUse].localEulerAngles = new Vector3( savedAngles.x + ( x - 0.5f ) * 2f * gunG.spread.x , savedAngles.y + ( y - 0.5f ) * 2f * gunG.spread.y , savedAngles.z );	
 		
 		// If the pool returns no bullet, the shot still counts: reload, recoil and ammo are
 		// consumed anyway.
@@ -225,7 +225,7 @@ public class Wars_NavalGun : MonoBehaviour {
             bCtrl.StartShooting(gunG.bulletData[gunL.bulletType[ammoSet]], gunG.shootForce, gunL.data.firePosition[barrelUse].position, gunL.data.firePosition[barrelUse].forward, gunG.bFlyTime, this, gunL.bulletType[ammoSet], -1, b, false);
 		}
 		
-		gunL.data.firePosition[barrelUse].localEulerAngles = temp;
+		gunL.data.firePosition[barrelUse].localEulerAngles = savedAngles;
 		reloadTimer[barrelUse] = 0;
 		recoilValue[barrelUse] = 0;
 		reloaded--;		
@@ -433,25 +433,25 @@ public class Wars_NavalGun : MonoBehaviour {
 			}				
 			float verticalMove = firePosY;
 			float verticalSpeed = 0f;
-			// xlen is the number of ticks the rising part of the arc takes; a negative or zero
+			// riseTicks is the number of ticks the rising part of the arc takes; a negative or zero
 			// barrelAngle gives zero.
-			int xlen = Mathf.Max( 0, (int)( barrelAngle * gunG.shootForce / ( Physics.gravity.y * gunG.bulletData[gunL.bulletType[shipValue.ammoSetUsing]].droppingForce * fixedTime * -1 )));
-			int temp = xlen;
-			int zlen = 0;
+			int riseTicks = Mathf.Max( 0, (int)( barrelAngle * gunG.shootForce / ( Physics.gravity.y * gunG.bulletData[gunL.bulletType[shipValue.ammoSetUsing]].droppingForce * fixedTime * -1 )));
+			int riseLeft = riseTicks;
+			int fallTicks = 0;
 			// Falling starts only once the rise has used up all of its ticks. The drop is then
-			// stepped from the muzzle height down to y = 0, and zlen counts those steps.
+			// stepped from the muzzle height down to y = 0, and fallTicks counts those steps.
 			while ( verticalMove > 0f ) {
 				verticalSpeed += Physics.gravity.y * gunG.bulletData[gunL.bulletType[shipValue.ammoSetUsing]].droppingForce * fixedTime * -1f * fixedTime;
-				temp--;
-				if ( temp < 0 ) {
+				riseLeft--;
+				if ( riseLeft < 0 ) {
 					verticalMove -= verticalSpeed;
-					zlen++;
+					fallTicks++;
 				}
 			}		
 			// The horizontal distance covers the rise twice, for up and back down to muzzle
 			// height, plus the extra fall below it. cos(asin(angle)) is the horizontal share of
 			// the speed.
-			lp = gunPos + gunFor * ( xlen * 2 * gunG.shootForce * fixedTime * Mathf.Cos ( Mathf.Asin ( barrelAngle ) ) + zlen * gunG.shootForce * fixedTime * Mathf.Cos ( Mathf.Asin ( barrelAngle ) ) );
+			lp = gunPos + gunFor * ( riseTicks * 2 * gunG.shootForce * fixedTime * Mathf.Cos ( Mathf.Asin ( barrelAngle ) ) + fallTicks * gunG.shootForce * fixedTime * Mathf.Cos ( Mathf.Asin ( barrelAngle ) ) );
 			lp.y = 0;
 		
 		}catch(System.Exception e){
@@ -464,8 +464,8 @@ public class Wars_NavalGun : MonoBehaviour {
 
 		for ( var i = 0; i < gunL.data.gunBarrel.Length; i++ ) {
 			
-			Vector3 temp = gunL.data.gunBarrel[i].localEulerAngles;
-			if ( temp.x != shipValue.shootAngle * gunG.maxShootAngle ) {
+			Vector3 angles = gunL.data.gunBarrel[i].localEulerAngles;
+			if ( angles.x != shipValue.shootAngle * gunG.maxShootAngle ) {
 				// Elevation follows shootAngle only while it lies within 0..1, turning at 45
 				// degrees per second.
 				if ( shipValue.shootAngle >= 0 && shipValue.shootAngle <= 1 ) {
@@ -486,10 +486,10 @@ public class Wars_NavalGun : MonoBehaviour {
 		if ( current == target ) {
 			return target;
 		}		
-		float temp = current;		
+		float start = current;		
 		// Steps by speed toward the target and snaps onto it if it would pass it.
 		current += ( target - current ) / Mathf.Abs ( target - current ) * speed;		
-		if ( target - temp > 0 ) {
+		if ( target - start > 0 ) {
 			if ( current > target ) {
 				return target;
 			}			

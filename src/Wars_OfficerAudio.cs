@@ -70,7 +70,7 @@ public class Wars_OfficerAudio : MonoBehaviour {
 	public List<AudioEvent> audioQueue = null;
 	public List<AudioEvent> audioCD = null;
 	public List<AudioEvent> uEvent = null; //Used Event
-	float delayTimer = 0, EventTimer = 0;
+	float delayTimer = 0, eventTimer = 0;
     int lastIcon;
 
     void OnValidate() {
@@ -181,9 +181,9 @@ public class Wars_OfficerAudio : MonoBehaviour {
 			}
 		}
 		
-		EventTimer += Time.deltaTime;
-		if(EventTimer >= 1.0f) { //Count cool down
-			EventTimer = 0;
+		eventTimer += Time.deltaTime;
+		if(eventTimer >= 1.0f) { //Count cool down
+			eventTimer = 0;
 			if(audioCD != null && audioCD.Count > 0) {
 				for(int i = 0; i < audioCD.Count; i++) {
 					// Counts down in whole seconds on the pooled instance itself. This is why
