@@ -460,20 +460,20 @@ public class Wars_SceneManage : MonoBehaviour {
 		if(playerObj[objNum] == player && GetComponent<Wars_ShipControls>().officer != null){
 			// A heal, where hp rises, gives a negative ratio and also counts as under 1%.
 			if((float)(playerObj[objNum].hp - buffer.hp)/(float)(playerObj[objNum].shipData.maxHp) < 0.01f){
-				GetComponent<Wars_ShipControls>().officer.QueueOfficerAudio(11);
+				GetComponent<Wars_ShipControls>().officer.QueueOfficerAudio((int)Wars_OfficerAudio.AudioEventNumber.noDM);
 			}else if((float)(playerObj[objNum].hp - buffer.hp)/(float)(playerObj[objNum].shipData.maxHp) > 0.05f){
-				GetComponent<Wars_ShipControls>().officer.QueueOfficerAudio(8);
+				GetComponent<Wars_ShipControls>().officer.QueueOfficerAudio((int)Wars_OfficerAudio.AudioEventNumber.Bhit);
 			}
 		}
 		// The local ship fired: a sinking, a glancing hit under 1% and any other hit each get
 		// their own line. This must run before hp is overwritten below, or the difference is lost.
 		if(shooterNum != -1 && playerObj[shooterNum] == player && GetComponent<Wars_ShipControls>().officer != null){
 			if(buffer.hp <= 0){
-				GetComponent<Wars_ShipControls>().officer.QueueOfficerAudio(9);
+				GetComponent<Wars_ShipControls>().officer.QueueOfficerAudio((int)Wars_OfficerAudio.AudioEventNumber.kill);
 			}else if((float)(playerObj[objNum].hp - buffer.hp)/(float)(playerObj[objNum].shipData.maxHp) < 0.01f){
-				GetComponent<Wars_ShipControls>().officer.QueueOfficerAudio(6);
+				GetComponent<Wars_ShipControls>().officer.QueueOfficerAudio((int)Wars_OfficerAudio.AudioEventNumber.HeavyArmored);
 			}else{
-				GetComponent<Wars_ShipControls>().officer.QueueOfficerAudio(5);
+				GetComponent<Wars_ShipControls>().officer.QueueOfficerAudio((int)Wars_OfficerAudio.AudioEventNumber.Hit);
 			}
 		}
 
@@ -663,7 +663,7 @@ public class Wars_SceneManage : MonoBehaviour {
 					// their ammunition. This is applied once, at activation.
 					if(playerObj[objNum].shipData.shipData[0].type == Wars_ObjectData.ShipValues.HULLClASSIFICATION.SS){
 						for(int i = 0;i < playerObj[objNum].gunMounted.Length;i++){
-							if(playerObj[objNum].gunMounted[i] != null && playerObj[objNum].gunMounted[i].gunData.gunType == 4){
+							if(playerObj[objNum].gunMounted[i] != null && playerObj[objNum].gunMounted[i].gunData.gunType == Wars_GlobalGunData.GUNTYPE.SS_TORPEDO){
 								//四射線，砲彈三倍
 								playerObj[objNum].gunMounted[i].bullets[0] *= 3;
 								playerObj[objNum].gunMounted[i].bullets[1] *= 3;
@@ -747,7 +747,7 @@ public class Wars_SceneManage : MonoBehaviour {
 				playerObj[objNum].networkView.SetScope(Network.connections[0],false);
 			}
 			if(GetComponent<Wars_ShipControls>().officer != null){
-				GetComponent<Wars_ShipControls>().officer.QueueOfficerAudio(10);
+				GetComponent<Wars_ShipControls>().officer.QueueOfficerAudio((int)Wars_OfficerAudio.AudioEventNumber.sunk);
 			}
 		}else{
 			playerObj[objNum].clickBox.enabled = false;

@@ -149,7 +149,7 @@ public class Wars_ShipManager : MonoBehaviour {
 				// The officer line plays only when hp crossed the 35% mark during that window, and
 				// only for the locally controlled ship.
 				if(((float)lastHP / (float)mainData.maxHp) > 0.35f && ((float)mainValue.hp / (float)mainData.maxHp) <= 0.35f && mainValue.controller.controlObject == mainValue && mainValue.controller.officer != null){
-					mainValue.controller.officer.QueueOfficerAudio(7);
+					mainValue.controller.officer.QueueOfficerAudio((int)Wars_OfficerAudio.AudioEventNumber.Bcritial);
 				}
 				lastHP = mainValue.hp;
 			}
