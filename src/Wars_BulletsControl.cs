@@ -270,8 +270,7 @@ public class Wars_BulletsControl : MonoBehaviour {
 
 	void ProjectileMovement() {
 		if (rigidbody.velocity != Vector3.zero) {
-			Quaternion rot = Quaternion.LookRotation(new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, rigidbody.velocity.z)); //Face towards velocity
-			rigidbody.rotation = rot;
+			rigidbody.rotation = Quaternion.LookRotation(rigidbody.velocity); //Face towards velocity
 		}
 	}
 
@@ -326,8 +325,8 @@ public class Wars_BulletsControl : MonoBehaviour {
 
 		// Above and right pick which armour and side the controller damages; right is true when
 		// the point is on the ship's local negative x.
-		bool above = transform.position.y > target.transform.root.position.y ? true : false;
-		bool right = hitShip.transform.InverseTransformPoint(transform.position).x < 0.0f ? true : false;
+		bool above = transform.position.y > target.transform.root.position.y;
+		bool right = hitShip.transform.InverseTransformPoint(transform.position).x < 0.0f;
 
 		shooter.transform.root.GetComponent<Wars_ShipLocalValue>().controller.BulletHitShip(shipLayer, hitID, above, right, shooter.transform.root.GetComponent<Wars_ShipLocalValue>(), hitShip, shooter.gunNum, bulletType, bounceOff);
 		gameObject.SetActive(false);
@@ -406,8 +405,8 @@ public class Wars_BulletsControl : MonoBehaviour {
 			}
 			// Steeper shots are more likely to be deck hits: a 45 degree drop adds 1, so it is
 			// always above, while a level shot is never above.
-			bool above = Mathf.Asin(shootDirection.y) * Mathf.Rad2Deg / 45.0f + Random.value > 1.0f ? true : false;
-			bool right = hitShip.transform.InverseTransformPoint(contactPos).x < 0.0f ? true : false;
+			bool above = Mathf.Asin(shootDirection.y) * Mathf.Rad2Deg / 45.0f + Random.value > 1.0f;
+			bool right = hitShip.transform.InverseTransformPoint(contactPos).x < 0.0f;
 
 			if (bulletType == 1) {
 				if (above) {

@@ -62,7 +62,7 @@ public class Wars_NavalGun : MonoBehaviour {
 		shipValue = inputValue;
 		shipData = shipValue.shipData;
 		gunNum = sets;
-		rear = ( this.transform.parent.localPosition.z < 0 ) ? true:false;	
+		rear = this.transform.parent.localPosition.z < 0;	
 		
 	}
 	

@@ -162,7 +162,7 @@ public class Wars_OfficerAudio : MonoBehaviour {
                             Resources.UnloadAsset(officerIcon.texture);
                             officerIcon.texture = null;
                             lastIcon = audioQueue[0].iconNum;
-                            officerIcon.texture = Resources.Load<Texture>("Interface/COMMON/BattleScene/Officer/" + iconPath[lastIcon]) as Texture;
+                            officerIcon.texture = Resources.Load<Texture>("Interface/COMMON/BattleScene/Officer/" + iconPath[lastIcon]);
                         }
 						officerSound.Play();
 						delayTimer = 0;

@@ -386,7 +386,7 @@ public class Wars_ShipManager : MonoBehaviour {
 		sunkSpeed = 0.05f;
 		// A 5.5-second delay before sinking applies only when the last recorded hp was above 38%;
 		// the return value reports that case.
-		bool explodes =  ((lastHP / (maxHP *1f)) > 0.38f) ?true:false;
+		bool explodes = (lastHP / (maxHP *1f)) > 0.38f;
 		sunkDelay = explodes ?5.5f:0;
 		return explodes;
 	}
