@@ -78,10 +78,10 @@ public class Wars_NavalGun : MonoBehaviour {
 			return;
 		}
 		if ( shipValue.sunk ) {
-			// While diving, only submarine torpedo tubes keep aiming and reloading; every other
-			// gun type freezes.
 			return;
 		}		
+		// While diving, only submarine torpedo tubes keep aiming and reloading; every other
+		// gun type freezes.
 		if ( shipValue.diving ) {
 			if ( gunG.gunType != Wars_GlobalGunData.GUNTYPE.SS_TORPEDO ) {
 				return;
