@@ -32,14 +32,14 @@ public class Wars_LocalGunData : MonoBehaviour {
 		// The pool holds enough bullets per fire position to cover one flight, plus one spare per
 		// position; with 4 positions, fly time 6 and reload 3.5 it is 4*2+4 = 12. A flight's count
 		// is taken no higher than the magazine, which also caps the pool below.
-		int bPool = data.firePosition.Length * Mathf.CeilToInt(Mathf.Min(gunData.bFlyTime / Mathf.Abs(gunData.maxReload - 0.5f), gunData.magazine)) + data.firePosition.Length;
+		int poolSize = data.firePosition.Length * Mathf.CeilToInt(Mathf.Min(gunData.bFlyTime / Mathf.Abs(gunData.maxReload - 0.5f), gunData.magazine)) + data.firePosition.Length;
 		//+ data.firePosition.Length Do not remove it... For insurance
-		if (bPool > gunData.magazine) { //Torpedo
-			bPool = gunData.magazine + data.firePosition.Length;
+		if (poolSize > gunData.magazine) { //Torpedo
+			poolSize = gunData.magazine + data.firePosition.Length;
 		}
 		data.gunFire = new ParticleSystem[data.firePosition.Length];
 		data.fireSound = new AudioSource[data.firePosition.Length];
-		data.bulletPool = new Wars_BulletsControl[bPool];
+		data.bulletPool = new Wars_BulletsControl[poolSize];
 		for (int j = 0; j < data.bulletPool.Length; j++) {
 			data.bulletPool[j] = ((GameObject)Instantiate(Resources.Load(gunData.bulletModel) as GameObject, transform.position, transform.rotation)).GetComponent<Wars_BulletsControl>();
 			data.bulletPool[j].gameObject.SetActive(false);
