@@ -32,19 +32,19 @@ public class Wars_MenuButtons : MonoBehaviour {
     //interface initializetion.
     public void InitializeInterface(float scaleRatios, Rect size, Wars_SceneElements sceneUse, string lan, bool loadTexture)
     {
-        string name, path2;
+        string name, texturePath;
         //Interface instantiate.
         if (loadTexture)
         {
             name = !named ? "/" + gameObject.name : string.Empty;
-            path2 = path;
+            texturePath = path;
             if (language)
-                path2 = "Interface/EN/" + path + name;
+                texturePath = "Interface/EN/" + path + name;
             else
-                path2 = "Interface/COMMON/" + path + name;
+                texturePath = "Interface/COMMON/" + path + name;
 
 			if (!loaded)
-                lastPath = path2;
+                lastPath = texturePath;
 
             LoadTexture(lan);
         }
@@ -112,19 +112,19 @@ public class Wars_MenuButtons : MonoBehaviour {
         // set, the GameObject name is added as a subfolder and a state suffix is added to the
         // file.
         string name = !named ? "/" + gameObject.name : string.Empty;
-        string path2 = path;
+        string texturePath = path;
         if (language)
-            path2 = "Interface/" + lan + "/" + path + name;
+            texturePath = "Interface/" + lan + "/" + path + name;
         else
-            path2 = "Interface/COMMON/" + path + name;
+            texturePath = "Interface/COMMON/" + path + name;
 
         Texture old;
 
 		//normal
-		if (lastPath != path2 || guiTexture.texture == null)
+		if (lastPath != texturePath || guiTexture.texture == null)
 		{
 			old = guiTexture.texture;
-			guiTexture.texture = Resources.Load(path2 + (!named ? "_normal" : string.Empty), typeof(Texture)) as Texture;
+			guiTexture.texture = Resources.Load(texturePath + (!named ? "_normal" : string.Empty), typeof(Texture)) as Texture;
             Resources.UnloadAsset(old);
 		}
 
@@ -137,7 +137,7 @@ public class Wars_MenuButtons : MonoBehaviour {
             {
 				// A path change drops the cached pressed texture so it is reloaded from the new
 				// path.
-				if (lastPath != path2)
+				if (lastPath != texturePath)
                 {
                     old = mclick;
                     mclick = null;
@@ -145,7 +145,7 @@ public class Wars_MenuButtons : MonoBehaviour {
                 }
 
                 if (mclick == null)
-                    mclick = Resources.Load(path2 + "_pressed", typeof(Texture)) as Texture;
+                    mclick = Resources.Load(texturePath + "_pressed", typeof(Texture)) as Texture;
             }
             catch(Exception e)
             {
@@ -160,7 +160,7 @@ public class Wars_MenuButtons : MonoBehaviour {
         {
             try
             {
-                if (lastPath != path2)
+                if (lastPath != texturePath)
                 {
                     old = mover;
                     mover = null;
@@ -168,7 +168,7 @@ public class Wars_MenuButtons : MonoBehaviour {
                 }
 
                 if (mover == null)
-                    mover = Resources.Load(path2 + "_over", typeof(Texture)) as Texture;
+                    mover = Resources.Load(texturePath + "_over", typeof(Texture)) as Texture;
             }
             catch (Exception e)
             {
@@ -177,7 +177,7 @@ public class Wars_MenuButtons : MonoBehaviour {
             }
         }
 
-		lastPath = path2;
+		lastPath = texturePath;
     }
 
     public void UnloadTexture()

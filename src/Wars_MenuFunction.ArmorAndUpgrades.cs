@@ -622,8 +622,8 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 			if(seek - 2 < shipData[upgradeSlot[showSlot].number].shipData[0].requiredShip.Length)
 			{
 				upBoard.upgradeIcon[seek].slotDisplay.SetActive(true);
-				int isLoaded = LoadShipIconWithIndex(shipData[upgradeSlot[showSlot].number].shipData[0].requiredShip[seek - 2]);
-				upBoard.upgradeIcon[seek].slotDisplay.guiTexture.texture = shipIcon[isLoaded];
+				int iconIndex = LoadShipIconWithIndex(shipData[upgradeSlot[showSlot].number].shipData[0].requiredShip[seek - 2]);
+				upBoard.upgradeIcon[seek].slotDisplay.guiTexture.texture = shipIcon[iconIndex];
 				// Required ships start dimmed with red names, meaning not yet assigned.
 				upBoard.upgradeIcon[seek].slotDisplay.guiTexture.color = new Color(0.2f, 0.2f, 0.2f, 0.4f);
 				upBoard.upgradeIcon[seek].slotName.text = shipData[shipData[upgradeSlot[showSlot].number].shipData[0].requiredShip[seek - 2]].objectName;

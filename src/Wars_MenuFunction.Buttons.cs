@@ -590,9 +590,9 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				this.clickButton[108].gameObject.SetActive(false);
 				// The field is cleared before Destroy runs, so nothing reads the board after it is
 				// released. The assets it held are then unloaded.
-				GameObject gameObject = this.rewardBoard;
+				GameObject board = this.rewardBoard;
 				this.rewardBoard = null;
-				UnityEngine.Object.Destroy(gameObject);
+				UnityEngine.Object.Destroy(board);
 				this.blackScreen.gameObject.SetActive(false);
 				Resources.UnloadUnusedAssets();
 			}
@@ -1128,32 +1128,32 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					// This auto-fills the upgrade material slots. upgradeIcon[2..] pair with
 					// assignRequired[0..]. Each empty slot takes the first dock holding that ship
 					// type that is not the upgrading dock and not already used.
-					for (int l = 2; l < this.upBoard.upgradeIcon.Length; l++)
+					for (int icon = 2; icon < this.upBoard.upgradeIcon.Length; icon++)
 					{
-						if (this.upBoard.assignRequired[l - 2] == -1)
+						if (this.upBoard.assignRequired[icon - 2] == -1)
 						{
-							for (int m = 0; m < Wars_SceneElements.docks.Length; m++)
+							for (int dock = 0; dock < Wars_SceneElements.docks.Length; dock++)
 							{
-								if (Wars_SceneElements.docks[m].ship != null && Wars_SceneElements.docks[m].shipID == this.upBoard.upgradeIcon[l].number && m != Wars_SceneElements.dockUse && !this.upBoard.dockUsed[m] && this.upBoard.assignRequired[l - 2] == -1)
+								if (Wars_SceneElements.docks[dock].ship != null && Wars_SceneElements.docks[dock].shipID == this.upBoard.upgradeIcon[icon].number && dock != Wars_SceneElements.dockUse && !this.upBoard.dockUsed[dock] && this.upBoard.assignRequired[icon - 2] == -1)
 								{
-									int requiredSlot = l - 2;
-									this.upBoard.upgradeIcon[l].slotDisplay.guiTexture.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-									this.upBoard.upgradeIcon[l].slotName.text = Wars_SceneElements.docks[m].shipName;
-									this.upBoard.upgradeIcon[l].slotName.color = Color.white;
-									this.upBoard.upgradeIcon[l].slotLevel.text = "Lv " + Wars_SceneElements.docks[m].level;
-									this.upBoard.upgradeIcon[l].slotLevel.color = Color.red;
+									int requiredSlot = icon - 2;
+									this.upBoard.upgradeIcon[icon].slotDisplay.guiTexture.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+									this.upBoard.upgradeIcon[icon].slotName.text = Wars_SceneElements.docks[dock].shipName;
+									this.upBoard.upgradeIcon[icon].slotName.color = Color.white;
+									this.upBoard.upgradeIcon[icon].slotLevel.text = "Lv " + Wars_SceneElements.docks[dock].level;
+									this.upBoard.upgradeIcon[icon].slotLevel.color = Color.red;
 									// The material list shows five rows from listStart. A dock
 									// assigned as material is greyed out only if its row is
 									// currently visible.
-									int listSlot = m - this.upBoard.listStart;
-									if (m < this.upBoard.listStart + 5 && m >= this.upBoard.listStart)
+									int listSlot = dock - this.upBoard.listStart;
+									if (dock < this.upBoard.listStart + 5 && dock >= this.upBoard.listStart)
 									{
 										this.upBoard.shipSelectList[listSlot].slotDisplay.guiTexture.color = new Color(0.15f, 0.15f, 0.15f, 0.15f);
 										this.upBoard.shipSelectList[listSlot].slotName.color = new Color(0.1f, 0.1f, 0.1f, 1f);
 										this.upBoard.shipSelectList[listSlot].slotLevel.color = new Color(0.1f, 0.1f, 0.1f, 1f);
 									}
-									this.upBoard.dockUsed[m] = true;
-									this.upBoard.assignRequired[requiredSlot] = m;
+									this.upBoard.dockUsed[dock] = true;
+									this.upBoard.assignRequired[requiredSlot] = dock;
 									break;
 								}
 							}
@@ -1167,12 +1167,12 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					// are then checked.
 					int requiredCount = 0;
 					int assignedCount = 0;
-					for (int n = 2; n < this.upBoard.upgradeIcon.Length; n++)
+					for (int icon = 2; icon < this.upBoard.upgradeIcon.Length; icon++)
 					{
-						if (this.upBoard.upgradeIcon[n].number != -1)
+						if (this.upBoard.upgradeIcon[icon].number != -1)
 						{
 							requiredCount++;
-							if (this.upBoard.assignRequired[n - 2] != -1)
+							if (this.upBoard.assignRequired[icon - 2] != -1)
 							{
 								assignedCount++;
 							}

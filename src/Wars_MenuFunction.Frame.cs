@@ -167,8 +167,8 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 			// moves at (2 × 5 + 1) = 11 units per second, and near the target it slows to about 1.
 			// Dragging with nothing clicked turns the camera by 0.5 degrees per pixel.
 			camPos = dockPos[1].position;
-			float num = Vector2.Distance(new Vector2(camPos.x, camPos.z), new Vector2(camTrans.position.x, camTrans.position.z));
-			camTrans.position = Vector3.MoveTowards(camTrans.position, camPos, (num * 5f + 1f) * Time.deltaTime);
+			float distance = Vector2.Distance(new Vector2(camPos.x, camPos.z), new Vector2(camTrans.position.x, camTrans.position.z));
+			camTrans.position = Vector3.MoveTowards(camTrans.position, camPos, (distance * 5f + 1f) * Time.deltaTime);
 			if (mouseHold[0] && lastPos[0].x != Input.mousePosition.x && lastClick[0] == null)
 			{
 				camTrans.eulerAngles = new Vector3(0f, camTrans.eulerAngles.y + (Input.mousePosition.x - lastPos[0].x) * 0.5f, 0f);
@@ -191,7 +191,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					// index = dragID - 3 and assignRequired index = dragID - 5.
 					if (upBoard.dragID < 5)
 					{
-						bool flag = false;
+						bool accepted = false;
 						// The ship is accepted only by a slot whose ship ID matches the dragged
 						// ship's ID.
 						for (i = 2; i < 5; i++)
@@ -208,7 +208,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 								upBoard.shipSelectList[upBoard.dragID].slotName.color = new Color(0.1f, 0.1f, 0.1f, 1f);
 								upBoard.shipSelectList[upBoard.dragID].slotLevel.color = new Color(0.1f, 0.1f, 0.1f, 1f);
 								upBoard.dockUsed[upBoard.listStart + upBoard.dragID] = true;
-								flag = true;
+								accepted = true;
 								if (upBoard.assignRequired[i - 2] == -1)
 								{
 									upBoard.assignRequired[i - 2] = upBoard.shipSelectList[upBoard.dragID].number;
@@ -217,19 +217,19 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 								// Replacing a ship that is already assigned: its list row is lit
 								// again only if it is among the five rows shown from listStart,
 								// and its dockUsed flag is always cleared.
-								int num2 = upBoard.assignRequired[i - 2] - upBoard.listStart;
-								if (num2 > -1 && num2 < 5)
+								int listRow = upBoard.assignRequired[i - 2] - upBoard.listStart;
+								if (listRow > -1 && listRow < 5)
 								{
-									upBoard.shipSelectList[num2].slotDisplay.guiTexture.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-									upBoard.shipSelectList[num2].slotName.color = Color.white;
-									upBoard.shipSelectList[num2].slotLevel.color = Color.red;
+									upBoard.shipSelectList[listRow].slotDisplay.guiTexture.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+									upBoard.shipSelectList[listRow].slotName.color = Color.white;
+									upBoard.shipSelectList[listRow].slotLevel.color = Color.red;
 								}
 								upBoard.dockUsed[upBoard.assignRequired[i - 2]] = false;
 								upBoard.assignRequired[i - 2] = upBoard.shipSelectList[upBoard.dragID].number;
 								break;
 							}
 						}
-						if (!flag)
+						if (!accepted)
 						{
 							upBoard.upgradeDrag.gameObject.SetActive(false);
 							upBoard.dragID = -1;
@@ -237,19 +237,19 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					}
 					else
 					{
-						int num3 = upBoard.dragID - 3;
-						upBoard.upgradeIcon[num3].slotDisplay.guiTexture.color = new Color(0.2f, 0.2f, 0.2f, 0.4f);
-						upBoard.upgradeIcon[num3].slotName.text = shipData[upBoard.upgradeIcon[num3].number].objectName;
-						upBoard.upgradeIcon[num3].slotName.color = new Color(0.5f, 0.5f, 0.5f, 1f);
-						upBoard.upgradeIcon[num3].slotLevel.text = string.Empty;
+						int iconSlot = upBoard.dragID - 3;
+						upBoard.upgradeIcon[iconSlot].slotDisplay.guiTexture.color = new Color(0.2f, 0.2f, 0.2f, 0.4f);
+						upBoard.upgradeIcon[iconSlot].slotName.text = shipData[upBoard.upgradeIcon[iconSlot].number].objectName;
+						upBoard.upgradeIcon[iconSlot].slotName.color = new Color(0.5f, 0.5f, 0.5f, 1f);
+						upBoard.upgradeIcon[iconSlot].slotLevel.text = string.Empty;
 						// Un-assigns the ship that had been dragged out of its slot. Its list row
 						// is restored only when it is visible.
-						int num4 = upBoard.assignRequired[upBoard.dragID - 5] - upBoard.listStart;
-						if (num4 > -1 && num4 < 5)
+						int listRow = upBoard.assignRequired[upBoard.dragID - 5] - upBoard.listStart;
+						if (listRow > -1 && listRow < 5)
 						{
-							upBoard.shipSelectList[num4].slotDisplay.guiTexture.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-							upBoard.shipSelectList[num4].slotName.color = Color.white;
-							upBoard.shipSelectList[num4].slotLevel.color = Color.red;
+							upBoard.shipSelectList[listRow].slotDisplay.guiTexture.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+							upBoard.shipSelectList[listRow].slotName.color = Color.white;
+							upBoard.shipSelectList[listRow].slotLevel.color = Color.red;
 						}
 						upBoard.dockUsed[upBoard.assignRequired[upBoard.dragID - 5]] = false;
 						upBoard.assignRequired[upBoard.dragID - 5] = -1;
@@ -258,14 +258,14 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				}
 				else if (mission.mainPanel.activeSelf)
 				{
-					bool flag2 = false;
+					bool onSlot = false;
 					for (int j = 0; j < mission.selectShip.Length; j++)
 					{
 						if (mission.selectShip[j].slotDisplay.GetComponent<Wars_MenuButtons>().CheckMouseOver(Input.mousePosition))
 						{
 							if (upBoard.dragID < 5)
 							{
-								bool flag3 = false;
+								bool hasAmmo = false;
 								for (int k = 0; k < docks[mission.shipSelectList[upBoard.dragID].number].data.gunMounted.Length; k++)
 								{
 									// A ship can be sent on a mission only if at least one mounted
@@ -273,11 +273,11 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 									// and it is not under repair.
 									if (docks[mission.shipSelectList[upBoard.dragID].number].data.gunMounted[k] != null && docks[mission.shipSelectList[upBoard.dragID].number].data.gunMounted[k].bullets[0] + docks[mission.shipSelectList[upBoard.dragID].number].data.gunMounted[k].bullets[1] > 0)
 									{
-										flag3 = true;
+										hasAmmo = true;
 										break;
 									}
 								}
-								if (!flag3)
+								if (!hasAmmo)
 								{
 									ShowMessageBox(32, 2, true);
 								}
@@ -309,18 +309,18 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 									}
 								}
 							}
-							flag2 = true;
+							onSlot = true;
 							break;
 						}
 					}
 					// A mission slot dragged off the panel and dropped outside every slot is
 					// emptied, and its displacement is removed from the total.
-					if (!flag2 && upBoard.dragID > 4)
+					if (!onSlot && upBoard.dragID > 4)
 					{
-						int num5 = upBoard.dragID - 5;
-						mission.currentDis -= docks[mission.selected[num5]].displacement;
-						mission.selected[num5] = -1;
-						if (num5 == 0)
+						int slotIndex = upBoard.dragID - 5;
+						mission.currentDis -= docks[mission.selected[slotIndex]].displacement;
+						mission.selected[slotIndex] = -1;
+						if (slotIndex == 0)
 						{
 							DisplayMissionBoard(mission.nation, mission.missNum, string.Empty, string.Empty, -1, 0, mission.selectShip[1].slotName.text, mission.escortShip.text.Replace(dialogue.sentence[82] + "  ", string.Empty), mission.selectShip[1].number, (!(mission.selectShip[1].slotLevel.text == string.Empty)) ? int.Parse(mission.selectShip[1].slotLevel.text.Replace("Lv ", string.Empty)) : 0, mission.currentDis);
 						}
@@ -492,13 +492,13 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 			{
 				DisplayRepairTime();
 			}
-			bool flag4 = false;
+			bool hasShip = false;
 			// Only owned docks are checked. bgTexture[9] is shown when none of them holds a ship.
 			for (int i = 0; i < dockOwned; i++)
 			{
 				if (docks[i].ship != null)
 				{
-					flag4 = true;
+					hasShip = true;
 					if (bgTexture[9].gameObject.activeSelf)
 					{
 						bgTexture[9].gameObject.SetActive(false);
@@ -506,7 +506,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					break;
 				}
 			}
-			if (!flag4)
+			if (!hasShip)
 			{
 				bgTexture[9].gameObject.SetActive(true);
 			}

@@ -67,8 +67,8 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 					else{
 						// Only the first dockOwned docks are scanned, so docks that are not owned
 						// never count as free.
-						for(int a = 0; a < dockOwned; a++){
-							if(docks[a].ship == null){
+						for(int i = 0; i < dockOwned; i++){
+							if(docks[i].ship == null){
 								empty = true;
 							}
 						}
@@ -101,8 +101,8 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 							ShowMessageBox(129, 3, true, shop.title[click].text.Replace("\n", string.Empty));
 					}
 					else{
-						for(int a = 0; a < dockOwned; a++){
-							if(docks[a].ship == null){
+						for(int i = 0; i < dockOwned; i++){
+							if(docks[i].ship == null){
 								empty = true;
 							}
 						}
@@ -134,8 +134,8 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 							ShowMessageBox(129, 3, true, shop.title[click].text.Replace("\n", string.Empty));
 					}
 					else{
-						for(int a = 0; a < dockOwned; a++){
-							if(docks[a].ship == null){
+						for(int i = 0; i < dockOwned; i++){
+							if(docks[i].ship == null){
 								empty = true;
 							}
 						}
@@ -156,8 +156,8 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 					return;
 				}
 				else{
-					for(int a = 0; a < dockOwned; a++){
-						if(docks[a].ship == null){
+					for(int i = 0; i < dockOwned; i++){
+						if(docks[i].ship == null){
 							empty = true;
 						}
 					}
@@ -177,8 +177,8 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 					return;
 				}
 				else{
-					for(int a = 0; a < dockOwned; a++){
-						if(docks[a].ship == null){
+					for(int i = 0; i < dockOwned; i++){
+						if(docks[i].ship == null){
 							empty = true;
 						}
 					}
@@ -254,14 +254,14 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 		if(mission.selectShip[1].iconUse >= 0 && escortClass == -1 || mission.selectShip[1].iconUse >= 0 && mission.selectShip[1].number != escortClass)
 			UnloadUnusedShipIcon(mission.selectShip[1].iconUse);
 		
-		int a = -1;
+		int iconIndex = -1;
 		if(flagClass >= 0){
 			// The icon is reloaded only for a new class. A same-class refresh keeps the current
 			// texture and iconUse.
 			if(mission.selectShip[0].number != flagClass){
-				a = LoadShipIconWithIndex(flagClass);
-				mission.selectShip[0].slotDisplay.guiTexture.texture = shipIcon[a];
-				mission.selectShip[0].iconUse = a;
+				iconIndex = LoadShipIconWithIndex(flagClass);
+				mission.selectShip[0].slotDisplay.guiTexture.texture = shipIcon[iconIndex];
+				mission.selectShip[0].iconUse = iconIndex;
 			}
 			
 			mission.selectShip[0].slotName.text = flagPlayer;
@@ -278,9 +278,9 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 		}
 		if(escortClass >= 0){
 			if(mission.selectShip[1].number != escortClass){
-				a = LoadShipIconWithIndex(escortClass);
-				mission.selectShip[1].slotDisplay.guiTexture.texture = shipIcon[a];
-				mission.selectShip[1].iconUse = a;
+				iconIndex = LoadShipIconWithIndex(escortClass);
+				mission.selectShip[1].slotDisplay.guiTexture.texture = shipIcon[iconIndex];
+				mission.selectShip[1].iconUse = iconIndex;
 			}
 			
 			mission.selectShip[1].slotName.text = escortPlayer;
@@ -340,12 +340,12 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 					mission.shipSelectList[i].number = i + startWith;
 					
 					bool confirm = false;
-					int b;
+					int allowIndex;
 					
 					// A ship qualifies only if the nation in its first shipData entry is listed in
 					// the mission's nationAllow. An empty list lets no ship through.
-					for(b = 0; b < missionData.nationMission[mission.nation].missions[mission.missNum].nationAllow.Length; b++){
-						if(shipData[docks[i + startWith].shipID].shipData[0].nation == missionData.nationMission[mission.nation].missions[mission.missNum].nationAllow[b]){
+					for(allowIndex = 0; allowIndex < missionData.nationMission[mission.nation].missions[mission.missNum].nationAllow.Length; allowIndex++){
+						if(shipData[docks[i + startWith].shipID].shipData[0].nation == missionData.nationMission[mission.nation].missions[mission.missNum].nationAllow[allowIndex]){
 							confirm = true;
 							break;
 						}
@@ -512,9 +512,9 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 		// In both cases the old object is destroyed and its icon may be unloaded before the dock
 		// is rebuilt.
 		if(ship == -1 || ( docks[dock].ship != null && docks[dock].shipID != ship)){
-			GameObject temp = docks[dock].ship;
+			GameObject oldShip = docks[dock].ship;
 			docks[dock].ship = null;
-			Destroy(temp);
+			Destroy(oldShip);
 			docks[dock].shipID = -1;
 			docks[dock].icon = -1;
 			UnloadUnusedShipIcon();
@@ -600,25 +600,25 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 		// Numbers each weapon kind separately, per gun set. A main gun is counted as main and any
 		// other set is counted as sub unless it has type 4. Types 1 and 4 both count as torpedoes
 		// and type 2 as depth charge, so one set can be counted more than once.
-		for(int a = 0; a < docks[dock].data.shipData.gunSets.Length; a++){
-			if(docks[dock].data.shipData.gunSets[a].mainGun){
+		for(int sets = 0; sets < docks[dock].data.shipData.gunSets.Length; sets++){
+			if(docks[dock].data.shipData.gunSets[sets].mainGun){
 				docks[dock].mainGuns++;
-				docks[dock].gunNumber[a] = main;
+				docks[dock].gunNumber[sets] = main;
 				main++;
 			}
-			else if(!docks[dock].data.shipData.gunSets[a].availableType[4]){
+			else if(!docks[dock].data.shipData.gunSets[sets].availableType[4]){
 				docks[dock].subGuns++;
-				docks[dock].gunNumber[a] = sub;
+				docks[dock].gunNumber[sets] = sub;
 				sub++;
 			}
-			if(docks[dock].data.shipData.gunSets[a].availableType[1] || docks[dock].data.shipData.gunSets[a].availableType[4]){
+			if(docks[dock].data.shipData.gunSets[sets].availableType[1] || docks[dock].data.shipData.gunSets[sets].availableType[4]){
 				docks[dock].torpGuns++;
-				docks[dock].torpNumber[a] = torp;
+				docks[dock].torpNumber[sets] = torp;
 				torp++;
 			}
-			if(docks[dock].data.shipData.gunSets[a].availableType[2]){
+			if(docks[dock].data.shipData.gunSets[sets].availableType[2]){
 				docks[dock].dcGuns++;
-				docks[dock].dcNumber[a] = dc;
+				docks[dock].dcNumber[sets] = dc;
 				dc++;
 			}
 		}
@@ -643,9 +643,9 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 		
 		CalculateDisplacement(dock);
 		
-		for(int a = 0; a < messageBuffer.Count; a++){
-			if(messageBuffer[a].message == 19){
-				messageBuffer.Remove(messageBuffer[a]);
+		for(int i = 0; i < messageBuffer.Count; i++){
+			if(messageBuffer[i].message == 19){
+				messageBuffer.Remove(messageBuffer[i]);
 				break;
 			}
 		}
@@ -693,12 +693,12 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 		}
 		rewardBoard = Instantiate(Resources.Load<GameObject>("Interface/COMMON/Main_Menu/Reward/MissionResult")) as GameObject;
 		
-		Wars_ShipMaker map = rewardBoard.GetComponent<Wars_ShipMaker>();
+		Wars_ShipMaker result = rewardBoard.GetComponent<Wars_ShipMaker>();
 		
 		
-		for(int i = 0; i < map.markers.Length; i++){
-			map.markers[i].fontSize = SetOnGUIResolution(map.markers[i].fontSize);
-			map.markers[i].pixelOffset = SetOnGUIResolution(map.markers[i].pixelOffset);
+		for(int i = 0; i < result.markers.Length; i++){
+			result.markers[i].fontSize = SetOnGUIResolution(result.markers[i].fontSize);
+			result.markers[i].pixelOffset = SetOnGUIResolution(result.markers[i].pixelOffset);
 		}
 		
 		float levelMeterVal = 1;
@@ -710,42 +710,42 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 		else
 			levelMeterVal = (float)docks[dialogue.reward[0].dock].exp /(float)paths.tonew[docks[dialogue.reward[0].dock].level + 1];
 		
-		map.guiTexture.pixelInset = SetOnGUIResolution(map.guiTexture.pixelInset, false);
-		map.markers[0].text = docks[dialogue.reward[0].dock].shipName + "  (Level : " + docks[dialogue.reward[0].dock].level + ")";
-		map.markers[1].text = dialogue.reward[0].shipDes + (dialogue.reward[0].shipDes <= 1 ? "  " + dialogue.sentence[100] : "  " + dialogue.sentence[100] + (dialogue.language == "EN" ? "s" : string.Empty ));
-		map.markers[2].text = dialogue.reward[0].hits + (dialogue.reward[0].hits <= 1 ? "  " + dialogue.sentence[101] : "  " + dialogue.sentence[101] + (dialogue.language == "EN" ? "s" : string.Empty ));
-		map.markers[3].text = dialogue.reward[0].money.ToString();
-		map.markers[4].text = dialogue.reward[0].exp + "  " + dialogue.sentence[102];
-		map.markers[5].text = (dialogue.reward[0].pmoney <= 0 ? "0" : ("+" + dialogue.reward[0].pmoney));
-		map.markers[6].text = (dialogue.reward[0].pexp <= 0 ? "0" : ("+"+dialogue.reward[0].pexp) + "  " + dialogue.sentence[102]);
-		map.markers[7].text = (levelMeterVal * 100f).ToString("F1")+"%";
-		map.markers[8].text = dialogue.sentence[240];
-		map.markers[9].text = dialogue.sentence[241];
-		map.markers[10].text = dialogue.sentence[242];
+		result.guiTexture.pixelInset = SetOnGUIResolution(result.guiTexture.pixelInset, false);
+		result.markers[0].text = docks[dialogue.reward[0].dock].shipName + "  (Level : " + docks[dialogue.reward[0].dock].level + ")";
+		result.markers[1].text = dialogue.reward[0].shipDes + (dialogue.reward[0].shipDes <= 1 ? "  " + dialogue.sentence[100] : "  " + dialogue.sentence[100] + (dialogue.language == "EN" ? "s" : string.Empty ));
+		result.markers[2].text = dialogue.reward[0].hits + (dialogue.reward[0].hits <= 1 ? "  " + dialogue.sentence[101] : "  " + dialogue.sentence[101] + (dialogue.language == "EN" ? "s" : string.Empty ));
+		result.markers[3].text = dialogue.reward[0].money.ToString();
+		result.markers[4].text = dialogue.reward[0].exp + "  " + dialogue.sentence[102];
+		result.markers[5].text = (dialogue.reward[0].pmoney <= 0 ? "0" : ("+" + dialogue.reward[0].pmoney));
+		result.markers[6].text = (dialogue.reward[0].pexp <= 0 ? "0" : ("+"+dialogue.reward[0].pexp) + "  " + dialogue.sentence[102]);
+		result.markers[7].text = (levelMeterVal * 100f).ToString("F1")+"%";
+		result.markers[8].text = dialogue.sentence[240];
+		result.markers[9].text = dialogue.sentence[241];
+		result.markers[10].text = dialogue.sentence[242];
 		
-		map.markers[11].text = dialogue.sentence[243];
-		map.markers[12].text = dialogue.sentence[244];
-		map.markers[13].text = dialogue.sentence[245];
-		map.markers[14].text = dialogue.sentence[246];
+		result.markers[11].text = dialogue.sentence[243];
+		result.markers[12].text = dialogue.sentence[244];
+		result.markers[13].text = dialogue.sentence[245];
+		result.markers[14].text = dialogue.sentence[246];
 		
-		map.markers[15].text = dialogue.sentence[247];
-		map.markers[16].text = dialogue.sentence[248].Replace("\\n", "\n");
-		map.markers[17].text = "+"+ dialogue.reward[0].rexp + " REXP";
+		result.markers[15].text = dialogue.sentence[247];
+		result.markers[16].text = dialogue.sentence[248].Replace("\\n", "\n");
+		result.markers[17].text = "+"+ dialogue.reward[0].rexp + " REXP";
 		
 		// Markers 15 and 16 are alternatives. Which one is shown depends on whether premium time
 		// is active.
 		if(pTime == 0){
-			map.markers[15].gameObject.SetActive(false);
-			map.markers[16].gameObject.SetActive(true);
+			result.markers[15].gameObject.SetActive(false);
+			result.markers[16].gameObject.SetActive(true);
 		}
 		else{
-			map.markers[15].gameObject.SetActive(true);
-			map.markers[16].gameObject.SetActive(false);
+			result.markers[15].gameObject.SetActive(true);
+			result.markers[16].gameObject.SetActive(false);
 		}
 		
 		clickButton[108].gameObject.SetActive(true);
 		
-		Transform level = map.transform.Find("Levelvalue");
+		Transform level = result.transform.Find("Levelvalue");
 		level.guiTexture.pixelInset = SetOnGUIResolution(level.guiTexture.pixelInset, false);
 		// The bar width scales 261 base pixels by levelMeterVal and by the screen ratio.
 		level.guiTexture.pixelInset = new Rect(level.guiTexture.pixelInset.x, level.guiTexture.pixelInset.y, levelMeterVal * 261f * scaleRatios, level.guiTexture.pixelInset.height);
@@ -758,14 +758,14 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 	/// True when any mounted gun on the dock in use still has ammunition of type 0 or type 1.
 	/// </summary>
 	private bool CheckHasGun(){
-		bool b = false;
+		bool hasAmmo = false;
 		for(int i = 0; i < docks[dockUse].data.shipData.gunSets.Length; i++){
 			if(docks[dockUse].data.gunMounted[i] != null){
 				if(docks[dockUse].data.gunMounted[i].bullets[0] > 0 || docks[dockUse].data.gunMounted[i].bullets[1] > 0){
-					b = true;
+					hasAmmo = true;
 				}
 			}
 		}
-		return b;
+		return hasAmmo;
 	}
 }

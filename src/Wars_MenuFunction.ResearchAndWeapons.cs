@@ -79,24 +79,24 @@ public partial class Wars_MenuFunction : Wars_SceneElements
         }
         else
         {
-            int p = 1000;
+            int step = 1000;
 
             // Clamp the step so the total spent never exceeds the nation's available research
-            // points; when the pool is exhausted p becomes 0.
-            if (r_researchBorad.i_useREXP + p > rEXP.nationREXP[r_researchBorad.i_useNation])
+            // points; when the pool is exhausted step becomes 0.
+            if (r_researchBorad.i_useREXP + step > rEXP.nationREXP[r_researchBorad.i_useNation])
             {
-                p = rEXP.nationREXP[r_researchBorad.i_useNation] - r_researchBorad.i_useREXP;
+                step = rEXP.nationREXP[r_researchBorad.i_useNation] - r_researchBorad.i_useREXP;
             }
 
             // Clamp again so dock exp plus the points being spent stops exactly at the next level
-            // threshold. For example, with threshold 5000, exp 3200 and 1000 already spent, p
+            // threshold. For example, with threshold 5000, exp 3200 and 1000 already spent, step
             // becomes 800, not 1000.
-            if (docks[r_researchBorad.i_dockUse].exp + r_researchBorad.i_useREXP + p > paths.tonew[r_researchBorad.i_level + 1])
+            if (docks[r_researchBorad.i_dockUse].exp + r_researchBorad.i_useREXP + step > paths.tonew[r_researchBorad.i_level + 1])
             {
-                p = paths.tonew[r_researchBorad.i_level + 1] - docks[r_researchBorad.i_dockUse].exp - r_researchBorad.i_useREXP;
+                step = paths.tonew[r_researchBorad.i_level + 1] - docks[r_researchBorad.i_dockUse].exp - r_researchBorad.i_useREXP;
             }
 
-            r_researchBorad.i_useREXP += p;
+            r_researchBorad.i_useREXP += step;
         }
 
         r_researchBorad.t_rexp.text = (rEXP.nationREXP[r_researchBorad.i_useNation] - r_researchBorad.i_useREXP).ToString();
@@ -211,16 +211,16 @@ public partial class Wars_MenuFunction : Wars_SceneElements
         wpInfo.dock = use;
         wpInfo.sets = sets;
 
-        int a = docks[use].data.gunMounted[sets].gunData.gunID;
+        int gunID = docks[use].data.gunMounted[sets].gunData.gunID;
         wpInfo.infoGun = docks[use].data.gunMounted[sets].gunData;
 
-        wpInfo.mainIcon.texture = gunIcon[LoadGunIconWithIndex(a)];
-        wpInfo.weaponName.text = gunData[a].gunName;
-        wpInfo.level.text = gunData[a].level.ToString();
-        wpInfo.angle.text = "~" + GunRange(a).ToString("F1");
-        wpInfo.damage.text = gunData[a].damage.ToString();
-        wpInfo.reload.text = gunData[a].maxReload.ToString() + "s";
-        wpInfo.magazine.text = gunData[a].magazine.ToString();
+        wpInfo.mainIcon.texture = gunIcon[LoadGunIconWithIndex(gunID)];
+        wpInfo.weaponName.text = gunData[gunID].gunName;
+        wpInfo.level.text = gunData[gunID].level.ToString();
+        wpInfo.angle.text = "~" + GunRange(gunID).ToString("F1");
+        wpInfo.damage.text = gunData[gunID].damage.ToString();
+        wpInfo.reload.text = gunData[gunID].maxReload.ToString() + "s";
+        wpInfo.magazine.text = gunData[gunID].magazine.ToString();
         wpInfo.bulletCount[0] = docks[use].data.gunMounted[sets].bullets[0];
         wpInfo.bulletCount[1] = docks[use].data.gunMounted[sets].bullets[1];
         wpInfo.bulletType[0] = docks[use].data.gunMounted[sets].bulletType[0];
@@ -313,40 +313,40 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 
     private float GunRange(int gunID)
     {
-        float z = 2;
-        float w = 0;
-        int d0 = 0;//distance0
-        float d1 = 0;//dx
-        int d = 0;
-        int yL = 0;
+        float height = 2;
+        float descent = 0;
+        int climbSteps = 0;
+        float dropPerStep = 0;
+        int stepsLeft = 0;
+        int fallSteps = 0;
 
         if (gunData[gunID].gunType == 0)
         {
             // Launch step count: the vertical speed (sin of maxShootAngle, taken as degrees, times
             // shootForce) divided by the drop lost per fixed step, i.e. how many physics steps the
             // shell climbs before vertical speed reaches zero.
-            d0 = (int)(Mathf.Sin((gunData[gunID].maxShootAngle / 180) * Mathf.PI) * gunData[gunID].shootForce / (Physics.gravity.y * gunData[gunID].bulletData[gunData[gunID].defaultBulletType[0]].droppingForce * Time.fixedDeltaTime * -1));
+            climbSteps = (int)(Mathf.Sin((gunData[gunID].maxShootAngle / 180) * Mathf.PI) * gunData[gunID].shootForce / (Physics.gravity.y * gunData[gunID].bulletData[gunData[gunID].defaultBulletType[0]].droppingForce * Time.fixedDeltaTime * -1));
             // Drop added to the descent per physics step, in distance units (gravity ×
             // droppingForce × fixedDeltaTime², sign flipped so it is positive).
-            d1 = Physics.gravity.y * gunData[gunID].bulletData[gunData[gunID].defaultBulletType[0]].droppingForce * Time.fixedDeltaTime * -1 * Time.fixedDeltaTime;
-            d = d0;
+            dropPerStep = Physics.gravity.y * gunData[gunID].bulletData[gunData[gunID].defaultBulletType[0]].droppingForce * Time.fixedDeltaTime * -1 * Time.fixedDeltaTime;
+            stepsLeft = climbSteps;
 
-            // Simulates the fall: d counts down the d0 climbing steps first, then each further
-            // step lowers z by the accumulated descent w. yL ends as the number of falling steps
-            // needed to lose the start height of 2.
-            while (z > 0)
+            // Simulates the fall: stepsLeft counts down the climbSteps climbing steps first, then
+            // each further step lowers height by the accumulated descent. fallSteps ends as the
+            // number of falling steps needed to lose the start height of 2.
+            while (height > 0)
             {
-                w += d1;
-                d -= 1;
-                if (d < 0)
+                descent += dropPerStep;
+                stepsLeft -= 1;
+                if (stepsLeft < 0)
                 {
-                    z -= w;
-                    yL += 1;
+                    height -= descent;
+                    fallSteps += 1;
                 }
             }
-            // Horizontal range = (2·d0 rising-and-falling steps + yL extra falling steps) ×
+            // Horizontal range = (2·climbSteps rising-and-falling steps + fallSteps extra falling steps) ×
             // horizontal distance per step (shootForce × fixedDeltaTime × cos angle).
-            return d0 * 2 * gunData[gunID].shootForce * Time.fixedDeltaTime * (Mathf.Cos((gunData[gunID].maxShootAngle / 180) * Mathf.PI)) + yL * gunData[gunID].shootForce * Time.fixedDeltaTime * (Mathf.Cos((gunData[gunID].maxShootAngle / 180) * Mathf.PI));
+            return climbSteps * 2 * gunData[gunID].shootForce * Time.fixedDeltaTime * (Mathf.Cos((gunData[gunID].maxShootAngle / 180) * Mathf.PI)) + fallSteps * gunData[gunID].shootForce * Time.fixedDeltaTime * (Mathf.Cos((gunData[gunID].maxShootAngle / 180) * Mathf.PI));
         }
         else if (gunData[gunID].gunType == 1 || gunData[gunID].gunType == 4)
             return gunData[gunID].bFlyTime * gunData[gunID].shootForce * 0.58f;
@@ -361,42 +361,42 @@ public partial class Wars_MenuFunction : Wars_SceneElements
     /// </summary>
     private void WeaponInfoDisplayCostWeight()
     {
-        int a = 0;
-        int b;
+        int cost = 0;
+        int displacement;
         // Gun weight plus ammo weight: e.g. weight 50, 120 rounds, bind 40, weightPerBind 3 gives
         // 50 + 3·3 = 59.
-        int c = wpInfo.infoGun.weight + ((wpInfo.bulletCount[0] + wpInfo.bulletCount[1]) / wpInfo.infoGun.bind * wpInfo.infoGun.weightPerBind);
+        int weight = wpInfo.infoGun.weight + ((wpInfo.bulletCount[0] + wpInfo.bulletCount[1]) / wpInfo.infoGun.bind * wpInfo.infoGun.weightPerBind);
         if (wpInfo.buySet.activeSelf)
         {
-            a = wpInfo.infoGun.cost + ((wpInfo.bulletCount[0] + wpInfo.bulletCount[1]) / wpInfo.infoGun.bind * wpInfo.infoGun.costPerBind);
-            wpInfo.cost.text = "$" + a.ToString();
-            b = docks[wpInfo.dock].displacement + c;
+            cost = wpInfo.infoGun.cost + ((wpInfo.bulletCount[0] + wpInfo.bulletCount[1]) / wpInfo.infoGun.bind * wpInfo.infoGun.costPerBind);
+            wpInfo.cost.text = "$" + cost.ToString();
+            displacement = docks[wpInfo.dock].displacement + weight;
         }
         else
         {
             // In modify mode the price covers only the change in rounds against what is mounted; a
             // negative difference is valued at sellPerBind, which yields a negative total (a
             // refund).
-            a = (wpInfo.bulletCount[0] + wpInfo.bulletCount[1]) - (docks[wpInfo.dock].data.gunMounted[wpInfo.sets].bullets[0] + docks[wpInfo.dock].data.gunMounted[wpInfo.sets].bullets[1]);
-            if (a < 0)
+            cost = (wpInfo.bulletCount[0] + wpInfo.bulletCount[1]) - (docks[wpInfo.dock].data.gunMounted[wpInfo.sets].bullets[0] + docks[wpInfo.dock].data.gunMounted[wpInfo.sets].bullets[1]);
+            if (cost < 0)
             {
-                a = (a / wpInfo.infoGun.bind) * wpInfo.infoGun.sellPerBind;
+                cost = (cost / wpInfo.infoGun.bind) * wpInfo.infoGun.sellPerBind;
             }
             else
             {
-                a = (a / wpInfo.infoGun.bind) * wpInfo.infoGun.costPerBind;
+                cost = (cost / wpInfo.infoGun.bind) * wpInfo.infoGun.costPerBind;
             }
-            wpInfo.cost.text = "$" + a.ToString();
+            wpInfo.cost.text = "$" + cost.ToString();
             // New displacement = current displacement minus the weight of the mounted gun with its
             // current ammo plus the weight with the new ammo.
-            b = c - (wpInfo.infoGun.weight + (((docks[wpInfo.dock].data.gunMounted[wpInfo.sets].bullets[0] + docks[wpInfo.dock].data.gunMounted[wpInfo.sets].bullets[1])) / wpInfo.infoGun.bind) * wpInfo.infoGun.weightPerBind) + docks[wpInfo.dock].displacement;
+            displacement = weight - (wpInfo.infoGun.weight + (((docks[wpInfo.dock].data.gunMounted[wpInfo.sets].bullets[0] + docks[wpInfo.dock].data.gunMounted[wpInfo.sets].bullets[1])) / wpInfo.infoGun.bind) * wpInfo.infoGun.weightPerBind) + docks[wpInfo.dock].displacement;
         }
 
-        wpInfo.displacement = b;
-        wpInfo.totalCost = a;
-        wpInfo.weight.text = c.ToString();
+        wpInfo.displacement = displacement;
+        wpInfo.totalCost = cost;
+        wpInfo.weight.text = weight.ToString();
 
-        if (moneyN < a)
+        if (moneyN < cost)
         {
             wpInfo.cost.color = Color.red;
         }
@@ -414,7 +414,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
             wpInfo.level.color = Color.white;
         }
         // Red weight warns that the resulting displacement would exceed the hull's maxDisplace.
-        if (b > docks[wpInfo.dock].data.shipData.shipData[0].maxDisplace)
+        if (displacement > docks[wpInfo.dock].data.shipData.shipData[0].maxDisplace)
         {
             wpInfo.weight.color = Color.red;
         }
@@ -483,27 +483,27 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 
         this.modPanel.displaceText.text = dialogue.sentence[96] + " : " + docks[dockUse].displacement.ToString() + " / " + docks[dockUse].data.shipData.shipData[0].maxDisplace.ToString();
 
-        float x;
+        float levelFraction;
         // At the last level there is no next threshold in tonew, so the bar is drawn full instead
         // of reading past the end of the array.
         if (docks[dockUse].level + 1 >= paths.tonew.Length)
         {
-            x = 1;
+            levelFraction = 1;
         }
         else
         {
-            x = (float)docks[dockUse].exp / (float)paths.tonew[docks[dockUse].level + 1];
+            levelFraction = (float)docks[dockUse].exp / (float)paths.tonew[docks[dockUse].level + 1];
         }
-        this.modPanel.statusLevelBar.pixelInset = new Rect(this.modPanel.statusLevelBar.pixelInset.x, this.modPanel.statusLevelBar.pixelInset.y, this.modPanel.levelBarValue * x, this.modPanel.statusLevelBar.pixelInset.height);
+        this.modPanel.statusLevelBar.pixelInset = new Rect(this.modPanel.statusLevelBar.pixelInset.x, this.modPanel.statusLevelBar.pixelInset.y, this.modPanel.levelBarValue * levelFraction, this.modPanel.statusLevelBar.pixelInset.height);
         this.modPanel.statusLevel.text = docks[dockUse].level.ToString();
-        this.modPanel.statusLevelUp.text = (x * 100).ToString("F0") + "% " + dialogue.sentence[109];
+        this.modPanel.statusLevelUp.text = (levelFraction * 100).ToString("F0") + "% " + dialogue.sentence[109];
 
         // Speed: the fraction (1 - fullLoadSpeed) of maxSpeed is always available, and the
         // fullLoadSpeed share scales with free load. At minDisplace the result is maxSpeed, and at
         // maxDisplace it is maxSpeed·(1 - fullLoadSpeed).
-        float y = (docks[dockUse].data.shipData.maxSpeed * (1 - docks[dockUse].data.shipData.shipData[0].fullLoadSpeed)) + ((1 - (float)(docks[dockUse].displacement - docks[dockUse].data.shipData.shipData[0].minDisplace) / (float)(docks[dockUse].data.shipData.shipData[0].maxDisplace - docks[dockUse].data.shipData.shipData[0].minDisplace)) * docks[dockUse].data.shipData.maxSpeed) * docks[dockUse].data.shipData.shipData[0].fullLoadSpeed;
+        float speed = (docks[dockUse].data.shipData.maxSpeed * (1 - docks[dockUse].data.shipData.shipData[0].fullLoadSpeed)) + ((1 - (float)(docks[dockUse].displacement - docks[dockUse].data.shipData.shipData[0].minDisplace) / (float)(docks[dockUse].data.shipData.shipData[0].maxDisplace - docks[dockUse].data.shipData.shipData[0].minDisplace)) * docks[dockUse].data.shipData.maxSpeed) * docks[dockUse].data.shipData.shipData[0].fullLoadSpeed;
         // Speed shows no decimal when it is a whole number, otherwise one decimal.
-        this.modPanel.statusText.text = dialogue.sentence[110] + "      " + y.ToString((y % 1 != 0) ? "F1" : "F0") + "    " + dialogue.sentence[115]
+        this.modPanel.statusText.text = dialogue.sentence[110] + "      " + speed.ToString((speed % 1 != 0) ? "F1" : "F0") + "    " + dialogue.sentence[115]
             + "\n" + dialogue.sentence[111] + "  :  " + docks[dockUse].shipSunk.ToString()
             + "\n" + dialogue.sentence[112] + "  :  " + docks[dockUse].win.ToString()
             + "\n" + dialogue.sentence[113] + "  :  " + docks[dockUse].serviceTime
@@ -556,8 +556,8 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 
         this.modPanel.displaceText.text = dialogue.sentence[96] + " : " + this.modPanel.displacement.ToString() + " / " + docks[use].data.shipData.shipData[0].maxDisplace.ToString();
 
-        int num = ((page + 1) * 8 <= 20) ? (page + 1) * 8 : 20;
-        for (int i = page * 8; i < num; i++)
+        int pageLimit = ((page + 1) * 8 <= 20) ? (page + 1) * 8 : 20;
+        for (int i = page * 8; i < pageLimit; i++)
         {
             if (i < docks[use].mainGuns)
             {
@@ -660,8 +660,8 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 
         this.modPanel.displaceText.text = dialogue.sentence[96] + " : " + this.modPanel.displacement.ToString() + " / " + docks[use].data.shipData.shipData[0].maxDisplace.ToString();
 
-        int num = ((page + 1) * 8 <= 20) ? (page + 1) * 8 : 20;
-        for (int i = page * 8; i < num; i++)
+        int pageLimit = ((page + 1) * 8 <= 20) ? (page + 1) * 8 : 20;
+        for (int i = page * 8; i < pageLimit; i++)
         {
             if (i < docks[use].subGuns)
             {

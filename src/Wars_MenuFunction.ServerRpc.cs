@@ -44,21 +44,21 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 	[RPC]
 	void DockGunDataUpdate(int dock, int ship, int sets, int gunID, int aType, int aBullets, int bType, int bBullets) 
 	{
-		GUNDATABUFFER temps;
-		temps.dock = dock;
-		temps.shipID = ship;
-		temps.sets = sets;
-		temps.gunID = gunID;
-		temps.aType = aType;
-		temps.aBullets = aBullets;
-		temps.bType = bType;
-		temps.bBullets = bBullets;
+		GUNDATABUFFER buffer;
+		buffer.dock = dock;
+		buffer.shipID = ship;
+		buffer.sets = sets;
+		buffer.gunID = gunID;
+		buffer.aType = aType;
+		buffer.aBullets = aBullets;
+		buffer.bType = bType;
+		buffer.bBullets = bBullets;
 		
 		// Gun data that can't be applied yet is queued in gunBuffer and kept for a later attempt
 		// instead of being dropped.
-		if(!ApplyGunBuffer(temps))
+		if(!ApplyGunBuffer(buffer))
 		{
-			gunBuffer.Add(temps);
+			gunBuffer.Add(buffer);
 		}
 		
 	}
@@ -66,21 +66,21 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 	[RPC]
 	void DockApplyArmorUpdate(int dock, int ship, int deckArmorF, int deckArmorM, int deckArmorR, int beltArmorF, int beltArmorM, int beltArmorR) 
 	{
-		ARMORBUFFER temparb;
-		temparb.dock = dock;
-		temparb.shipID = ship;
-		temparb.deckArmorF = deckArmorF;
-		temparb.deckArmorM = deckArmorM;
-		temparb.deckArmorR = deckArmorR;
-		temparb.beltArmorF = beltArmorF;
-		temparb.beltArmorM = beltArmorM;
-		temparb.beltArmorR = beltArmorR;
+		ARMORBUFFER buffer;
+		buffer.dock = dock;
+		buffer.shipID = ship;
+		buffer.deckArmorF = deckArmorF;
+		buffer.deckArmorM = deckArmorM;
+		buffer.deckArmorR = deckArmorR;
+		buffer.beltArmorF = beltArmorF;
+		buffer.beltArmorM = beltArmorM;
+		buffer.beltArmorR = beltArmorR;
 		
 		// Armour data that can't be applied yet is queued in armorBuffer, the same way as gun
 		// data.
-		if(!ApplyArmorData(temparb))
+		if(!ApplyArmorData(buffer))
 		{
-			armorBuffer.Add(temparb);
+			armorBuffer.Add(buffer);
 		}
 	}
 	
@@ -267,20 +267,20 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 	[RPC]
 	void ReceivePlayerReward(int dock, int hits, int shipDes, int money, int exp, int prate, int rexp, bool levelUp, bool isPre)
 	{
-		PLAYERREWARD temps = new PLAYERREWARD();
-		temps.dock = dock;
-		temps.shipDes = shipDes;
-		temps.hits = hits;
-		temps.money = money;
-		temps.exp = exp;
-		temps.rexp = rexp;
+		PLAYERREWARD reward = new PLAYERREWARD();
+		reward.dock = dock;
+		reward.shipDes = shipDes;
+		reward.hits = hits;
+		reward.money = money;
+		reward.exp = exp;
+		reward.rexp = rexp;
 		// prate is a percentage, and pmoney and pexp hold only the part above 100%. With prate 150
 		// and money 200, pmoney is (1.5 - 1) * 200 = 100; with prate 100 both are 0.
-		temps.pmoney = (int)(((float)prate/100-1)*money);
-		temps.pexp = (int)(((float)prate/100-1)*exp);
-		temps.isPre = isPre;
+		reward.pmoney = (int)(((float)prate/100-1)*money);
+		reward.pexp = (int)(((float)prate/100-1)*exp);
+		reward.isPre = isPre;
 		
-		dialogue.reward.Add(temps);
+		dialogue.reward.Add(reward);
 		
 	}
 	
