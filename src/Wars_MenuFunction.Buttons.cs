@@ -44,7 +44,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					AdMobManager.instance.hide();
 					this.targetScene = "TitleWars";
 					this.dialogue.ResetSquad();
-					this.logoout = true;
+					this.loggedOut = true;
 					this.ClearScenePassData();
 					// The server is told to close the connection before box 181 is shown. The
 					// scene itself changes later, through changeScene and targetScene.
@@ -65,17 +65,17 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					// A new ship name must pass the login name rules and must not match a ship the
 					// player already owns. On failure the typed name is cleared and naming stops,
 					// and the error box (21 or 23) returns to naming when confirmed.
-					if (!Wars_LoginScene.CheckName(this.nameEnterd))
+					if (!Wars_LoginScene.CheckName(this.nameEntered))
 					{
 						this.ShowMessageBox(21, 2, true);
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.naming = false;
 						return;
 					}
-					if (!this.CheckOwnedShipName(this.nameEnterd))
+					if (!this.CheckOwnedShipName(this.nameEntered))
 					{
 						this.ShowMessageBox(23, 2, true);
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.naming = false;
 						return;
 					}
@@ -86,28 +86,28 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					// with the name, so the panel state must still be intact here.
 					base.networkView.RPC("PlayerRequestNewShip", RPCMode.Server, new object[]
 					{
-						this.nameEnterd,
+						this.nameEntered,
 						this.nationPanel.selectedNation,
 						this.nationPanel.dockUse,
 						this.dialogue.number
 					});
-					this.nameEnterd = string.Empty;
+					this.nameEntered = string.Empty;
 				}
 				else if (this.messageBuffer[0].message == 54)
 				{
 					// This runs the same name checks as box 18, but the request goes out later,
 					// after box 24 is shown. The name is kept for that request.
-					if (!Wars_LoginScene.CheckName(this.nameEnterd))
+					if (!Wars_LoginScene.CheckName(this.nameEntered))
 					{
 						this.ShowMessageBox(56, 2, true);
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.naming = false;
 						return;
 					}
-					if (!this.CheckOwnedShipName(this.nameEnterd))
+					if (!this.CheckOwnedShipName(this.nameEntered))
 					{
 						this.ShowMessageBox(55, 2, true);
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.naming = false;
 						return;
 					}
@@ -122,7 +122,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				}
 				else if (this.messageBuffer[0].message == 22)
 				{
-					if (!Wars_LoginScene.CheckName(this.nameEnterd))
+					if (!Wars_LoginScene.CheckName(this.nameEntered))
 					{
 						this.ShowMessageBox(21, 2, true);
 						this.naming = false;
@@ -133,7 +133,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					this.naming = false;
 					base.networkView.RPC("PlayerApplyNewName", RPCMode.Server, new object[]
 					{
-						this.nameEnterd,
+						this.nameEntered,
 						this.dialogue.number
 					});
 				}
@@ -141,7 +141,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				{
 					// Selling a ship of level 9 or higher needs the four-digit code from box 300
 					// typed back. A mismatch shows 301 and sends nothing.
-					if (this.nameEnterd != this.confirmSellShip)
+					if (this.nameEntered != this.confirmSellShip)
 					{
 						this.naming = false;
 						this.ClearTopMessage();
@@ -183,7 +183,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 						// leading zeros are kept.
 						this.confirmSellShip = global::UnityEngine.Random.Range(0, 9).ToString() + global::UnityEngine.Random.Range(0, 9).ToString() + global::UnityEngine.Random.Range(0, 9).ToString() + global::UnityEngine.Random.Range(0, 9).ToString();
 						this.ShowMessageBox(300, 3, true, this.confirmSellShip);
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.naming = true;
 					}
 				}
@@ -218,45 +218,45 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				else if (this.messageBuffer[0].message == 326)
 				{
 					this.ClearTopMessage();
-					if (!Wars_LoginScene.CheckName(this.nameEnterd))
+					if (!Wars_LoginScene.CheckName(this.nameEntered))
 					{
 						this.naming = false;
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.ShowMessageBox(333, 2, true);
 						return;
 					}
 					this.ShowMessageBox(318, 1, true);
 					base.networkView.RPC("PlayerCreateSquadRequest", RPCMode.Server, new object[]
 					{
-						this.nameEnterd,
+						this.nameEntered,
 						Wars_SceneElements.dockUse,
 						Wars_SceneElements.docks[Wars_SceneElements.dockUse].shipID,
 						this.dialogue.number
 					});
 					this.naming = false;
-					this.nameEnterd = string.Empty;
+					this.nameEntered = string.Empty;
 				}
 				else if (this.messageBuffer[0].message == 328)
 				{
 					this.ClearTopMessage();
 					// The squad id is parsed with int.Parse only after CheckSquadID accepts the
 					// text, so a bad id never reaches the parse.
-					if (!this.CheckSquadID(this.nameEnterd))
+					if (!this.CheckSquadID(this.nameEntered))
 					{
 						this.naming = false;
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.ShowMessageBox(329, 2, true);
 						return;
 					}
 					base.networkView.RPC("PlayerJoinSquad", RPCMode.Server, new object[]
 					{
-						int.Parse(this.nameEnterd),
+						int.Parse(this.nameEntered),
 						Wars_SceneElements.dockUse,
 						Wars_SceneElements.docks[Wars_SceneElements.dockUse].shipID,
 						this.dialogue.number
 					});
 					this.naming = false;
-					this.nameEnterd = string.Empty;
+					this.nameEntered = string.Empty;
 				}
 				else if (this.messageBuffer[0].message == 170)
 				{
@@ -316,10 +316,10 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				}
 				else if (this.messageBuffer[0].message == 330)
 				{
-					if (!Wars_LoginScene.CheckName(this.nameEnterd))
+					if (!Wars_LoginScene.CheckName(this.nameEntered))
 					{
 						this.ShowMessageBox(21, 2, true);
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.naming = false;
 						return;
 					}
@@ -327,11 +327,11 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					this.naming = false;
 					base.networkView.RPC("InvitePlayerToSquad", RPCMode.Server, new object[]
 					{
-						this.nameEnterd,
+						this.nameEntered,
 						this.dialogue.squad.sqNum,
 						this.dialogue.number
 					});
-					this.nameEnterd = string.Empty;
+					this.nameEntered = string.Empty;
 				}
 				else if (this.messageBuffer[0].message == 23 || this.messageBuffer[0].message == 56)
 				{
@@ -378,17 +378,17 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				}
 				else if (this.messageBuffer[0].message == 127)
 				{
-					if (!Wars_LoginScene.CheckName(this.nameEnterd))
+					if (!Wars_LoginScene.CheckName(this.nameEntered))
 					{
 						this.ShowMessageBox(56, 2, true);
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.naming = false;
 						return;
 					}
-					if (!this.CheckOwnedShipName(this.nameEnterd))
+					if (!this.CheckOwnedShipName(this.nameEntered))
 					{
 						this.ShowMessageBox(55, 2, true);
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.naming = false;
 						return;
 					}
@@ -403,25 +403,25 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					{
 						this.shop.shopLevel,
 						this.shop.shopClick,
-						this.nameEnterd,
+						this.nameEntered,
 						this.platform,
 						this.dialogue.number
 					});
-					this.nameEnterd = string.Empty;
+					this.nameEntered = string.Empty;
 				}
 				else if (this.messageBuffer[0].message == 239)
 				{
-					if (!Wars_LoginScene.CheckName(this.nameEnterd))
+					if (!Wars_LoginScene.CheckName(this.nameEntered))
 					{
 						this.ShowMessageBox(56, 2, true);
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.naming = false;
 						return;
 					}
-					if (!this.CheckOwnedShipName(this.nameEnterd))
+					if (!this.CheckOwnedShipName(this.nameEntered))
 					{
 						this.ShowMessageBox(55, 2, true);
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.naming = false;
 						return;
 					}
@@ -431,12 +431,12 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					base.networkView.RPC("PlayerRequestShipName", RPCMode.Server, new object[]
 					{
 						Wars_SceneElements.dockUse,
-						this.nameEnterd,
+						this.nameEntered,
 						this.dialogue.number
 					});
 					// Renaming closes the modification panel and resets its tabs the same way as
 					// button 34, with Status shown as selected.
-					this.nameEnterd = string.Empty;
+					this.nameEntered = string.Empty;
 					this.modPanel.mainPanel.SetActive(false);
 					this.blackScreen.gameObject.SetActive(false);
 					this.modPanel.lastPanel.SetActive(false);
@@ -530,7 +530,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 			}
 			else if (this.messageBuffer[0].message == 239)
 			{
-				this.nameEnterd = string.Empty;
+				this.nameEntered = string.Empty;
 				this.naming = false;
 				this.ClearTopMessage();
 			}
@@ -574,7 +574,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 			else
 			{
 				this.naming = false;
-				this.nameEnterd = string.Empty;
+				this.nameEntered = string.Empty;
 				this.ClearTopMessage();
 			}
 		}
@@ -1628,7 +1628,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					// followed by ")".
 					if (this.moneyN >= (int)((float)Wars_SceneElements.docks[Wars_SceneElements.dockUse].data.shipData.shipData[0].cost * 0.025f) + 1)
 					{
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.ShowMessageBox(239, 3, true, (int)((float)Wars_SceneElements.docks[Wars_SceneElements.dockUse].data.shipData.shipData[0].cost * 0.025f) + 1 + ")");
 						this.naming = true;
 					}
@@ -1717,7 +1717,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				if (Wars_SceneElements.dockUse != -1)
 				{
 					this.ShowMessageBox(326, 3, true);
-					this.nameEnterd = string.Empty;
+					this.nameEntered = string.Empty;
 					this.naming = true;
 				}
 				else
@@ -1730,7 +1730,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				if (Wars_SceneElements.dockUse != -1)
 				{
 					this.ShowMessageBox(328, 3, true);
-					this.nameEnterd = string.Empty;
+					this.nameEntered = string.Empty;
 					this.naming = true;
 				}
 				else
@@ -1745,7 +1745,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				if (this.dialogue.squad.playerPos == 0)
 				{
 					this.ShowMessageBox(330, 3, true);
-					this.nameEnterd = string.Empty;
+					this.nameEntered = string.Empty;
 					this.naming = true;
 				}
 				else if (Wars_SceneElements.dockUse == -1)

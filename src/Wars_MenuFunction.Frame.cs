@@ -451,7 +451,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 			if (pTime > 0)
 			{
 				pTime--;
-				pText.text = GetTimeFormTimeStamp(pTime);
+				pText.text = GetTimeFromTimeStamp(pTime);
 				if (pTime <= 0)
 				{
 					// When premium time runs out, the bar texture is detached before it is
@@ -601,7 +601,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 		{
 			GUI.skin = menuGUI;
 			// The name field accepts at most 15 characters.
-			nameEnterd = GUI.TextField(usernameField, nameEnterd, 15);
+			nameEntered = GUI.TextField(usernameField, nameEntered, 15);
 		}
 	}
 }

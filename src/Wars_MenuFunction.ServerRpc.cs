@@ -103,7 +103,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 	void PlayerNameUsed()
 	{
 		ClearTopMessage();
-		nameEnterd = string.Empty;
+		nameEntered = string.Empty;
 		ShowMessageBox(17, 2, true);
 	}
 	
@@ -457,7 +457,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 			
 			// disConnection is set only when the player didn't log out, so the title scene can
 			// tell the two cases apart.
-			if(!logoout)
+			if(!loggedOut)
 			{
 				dialogue.disConnection = true;
 			}
@@ -496,7 +496,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 			
 			dialogue.ResetSquad();
 			
-			if(!logoout)
+			if(!loggedOut)
 			{
 				dialogue.disConnection = true;
 			}

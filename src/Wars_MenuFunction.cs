@@ -59,7 +59,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 
 	private Wars_ResourcePath paths;
 	
-	private string nameEnterd = string.Empty;
+	private string nameEntered = string.Empty;
 	private int moneyN;
 	private int moneyG;
 	private int pTime;
@@ -96,7 +96,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 	// === Material Request: Repair ===
 	Rect usernameField = new Rect(-180f, -75f, 360f, 58.54f);
 	private float repairTimer = 0f;
-	private bool logoout;
+	private bool loggedOut;
 	
 	// === Material Request: Shop ===
 	private bool canPurchase;
