@@ -58,7 +58,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
             for (int gunSeek = 0; gunSeek < checkDock.shipData.gunSets.Length; gunSeek++)
             {
                 // Only gun sets that accept type 1 or type 4 are candidates for torpedo positions.
-                if (checkDock.shipData.gunSets[gunSeek].availableType[1] || checkDock.shipData.gunSets[gunSeek].availableType[4])
+                if (checkDock.shipData.gunSets[gunSeek].availableType[Wars_GlobalGunData.GUNTYPE.TORPEDO] || checkDock.shipData.gunSets[gunSeek].availableType[Wars_GlobalGunData.GUNTYPE.SS_TORPEDO])
                 {
                     // torpNumber maps a gun set index to its display position. The gun set whose
                     // entry equals seek is the one drawn in this slot.
@@ -161,7 +161,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
             {
                 // Only gun sets that accept type 2 can hold depth charges. dcNumber maps each set
                 // to its display position.
-                if(checkDock.shipData.gunSets[gunSeek].availableType[2])
+                if(checkDock.shipData.gunSets[gunSeek].availableType[Wars_GlobalGunData.GUNTYPE.DEPTH_CHARGE])
                 {
                     if(docks[dockUse].dcNumber[gunSeek] == seek)
                     {

@@ -606,17 +606,17 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 				docks[dock].gunNumber[sets] = main;
 				main++;
 			}
-			else if(!docks[dock].data.shipData.gunSets[sets].availableType[4]){
+			else if(!docks[dock].data.shipData.gunSets[sets].availableType[Wars_GlobalGunData.GUNTYPE.SS_TORPEDO]){
 				docks[dock].subGuns++;
 				docks[dock].gunNumber[sets] = sub;
 				sub++;
 			}
-			if(docks[dock].data.shipData.gunSets[sets].availableType[1] || docks[dock].data.shipData.gunSets[sets].availableType[4]){
+			if(docks[dock].data.shipData.gunSets[sets].availableType[Wars_GlobalGunData.GUNTYPE.TORPEDO] || docks[dock].data.shipData.gunSets[sets].availableType[Wars_GlobalGunData.GUNTYPE.SS_TORPEDO]){
 				docks[dock].torpGuns++;
 				docks[dock].torpNumber[sets] = torp;
 				torp++;
 			}
-			if(docks[dock].data.shipData.gunSets[sets].availableType[2]){
+			if(docks[dock].data.shipData.gunSets[sets].availableType[Wars_GlobalGunData.GUNTYPE.DEPTH_CHARGE]){
 				docks[dock].dcGuns++;
 				docks[dock].dcNumber[sets] = dc;
 				dc++;

@@ -320,7 +320,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
         int stepsLeft = 0;
         int fallSteps = 0;
 
-        if (gunData[gunID].gunType == 0)
+        if (gunData[gunID].gunType == Wars_GlobalGunData.GUNTYPE.SHIP_CANNON)
         {
             // Launch step count: the vertical speed (sin of maxShootAngle, taken as degrees, times
             // shootForce) divided by the drop lost per fixed step, i.e. how many physics steps the
@@ -348,7 +348,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
             // horizontal distance per step (shootForce × fixedDeltaTime × cos angle).
             return climbSteps * 2 * gunData[gunID].shootForce * Time.fixedDeltaTime * (Mathf.Cos((gunData[gunID].maxShootAngle / 180) * Mathf.PI)) + fallSteps * gunData[gunID].shootForce * Time.fixedDeltaTime * (Mathf.Cos((gunData[gunID].maxShootAngle / 180) * Mathf.PI));
         }
-        else if (gunData[gunID].gunType == 1 || gunData[gunID].gunType == 4)
+        else if (gunData[gunID].gunType == Wars_GlobalGunData.GUNTYPE.TORPEDO || gunData[gunID].gunType == Wars_GlobalGunData.GUNTYPE.SS_TORPEDO)
             return gunData[gunID].bFlyTime * gunData[gunID].shootForce * 0.58f;
 
         return 0f;
