@@ -871,12 +871,12 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 						// and dividing by the screen size gives viewport coordinates. For example,
 						// width 800 with inset x 100 and width 50 gives (150 + 400) / 800 =
 						// 0.6875, the right edge of the icon.
-						this.wpInfo.shellSelect.transform.position = new Vector3((this.wpInfo.typeAIcon.pixelInset.x + this.wpInfo.typeAIcon.pixelInset.width + (float)Screen.width / 2f) / (float)Screen.width, (this.wpInfo.typeAIcon.pixelInset.y + this.wpInfo.typeAIcon.pixelInset.height / 2f + (float)Screen.height / 2f) / (float)Screen.height, this.wpInfo.shellSelect.transform.position.z);
+						this.wpInfo.shellSelect.transform.position = new Vector3((this.wpInfo.typeAIcon.pixelInset.x + this.wpInfo.typeAIcon.pixelInset.width + Screen.width / 2f) / Screen.width, (this.wpInfo.typeAIcon.pixelInset.y + this.wpInfo.typeAIcon.pixelInset.height / 2f + Screen.height / 2f) / Screen.height, this.wpInfo.shellSelect.transform.position.z);
 						this.wpInfo.aTypeChange = true;
 					}
 					else if (button == 52)
 					{
-						this.wpInfo.shellSelect.transform.position = new Vector3((this.wpInfo.typeBIcon.pixelInset.x + this.wpInfo.typeBIcon.pixelInset.width + (float)Screen.width / 2f) / (float)Screen.width, (this.wpInfo.typeBIcon.pixelInset.y + this.wpInfo.typeBIcon.pixelInset.height / 2f + (float)Screen.height / 2f) / (float)Screen.height, this.wpInfo.shellSelect.transform.position.z);
+						this.wpInfo.shellSelect.transform.position = new Vector3((this.wpInfo.typeBIcon.pixelInset.x + this.wpInfo.typeBIcon.pixelInset.width + Screen.width / 2f) / Screen.width, (this.wpInfo.typeBIcon.pixelInset.y + this.wpInfo.typeBIcon.pixelInset.height / 2f + Screen.height / 2f) / Screen.height, this.wpInfo.shellSelect.transform.position.z);
 						this.wpInfo.aTypeChange = false;
 					}
 					this.wpInfo.shellSelect.SetActive(true);
@@ -1626,10 +1626,10 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					// Renaming costs 2.5% of the ship's price, truncated, plus 1. For example, a
 					// price of 10000 gives 250 + 1 = 251. The amount is placed inside box 239
 					// followed by ")".
-					if (this.moneyN >= (int)((float)Wars_SceneElements.docks[Wars_SceneElements.dockUse].data.shipData.shipData[0].cost * 0.025f) + 1)
+					if (this.moneyN >= (int)(Wars_SceneElements.docks[Wars_SceneElements.dockUse].data.shipData.shipData[0].cost * 0.025f) + 1)
 					{
 						this.nameEntered = string.Empty;
-						this.ShowMessageBox(239, 3, true, (int)((float)Wars_SceneElements.docks[Wars_SceneElements.dockUse].data.shipData.shipData[0].cost * 0.025f) + 1 + ")");
+						this.ShowMessageBox(239, 3, true, (int)(Wars_SceneElements.docks[Wars_SceneElements.dockUse].data.shipData.shipData[0].cost * 0.025f) + 1 + ")");
 						this.naming = true;
 					}
 					else
@@ -1683,7 +1683,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				{
 					// Research costs 1.25 times the REXP used, truncated. For example, 400 REXP
 					// needs 500 money.
-					if ((int)((float)this.r_researchBorad.i_useREXP * 1.25f) > this.moneyN)
+					if ((int)(this.r_researchBorad.i_useREXP * 1.25f) > this.moneyN)
 					{
 						this.ShowMessageBox(26, 2, true);
 					}

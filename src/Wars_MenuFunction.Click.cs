@@ -96,7 +96,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 												// width; slot 0 uses the width of the first
 												// background texture and the other slots use the
 												// slot's own inset x.
-												float headerPos = (selectID == 0)? ((float)((float)Screen.width-(float)nonLanguageBG[0].pixelInset.width))/Screen.width : ((float)((float)Screen.width+(float)shipList[selectID].slotDisplay.guiTexture.pixelInset.x))/Screen.width;
+												float headerPos = (selectID == 0)? (Screen.width-nonLanguageBG[0].pixelInset.width)/Screen.width : (Screen.width+shipList[selectID].slotDisplay.guiTexture.pixelInset.x)/Screen.width;
 												headerSelect.transform.position = new Vector3(headerPos, 1, 0);
 												
 												// Ship moves, the ready report and the camera change

@@ -401,7 +401,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 		{
 			// The dragged icon follows the mouse in screen-fraction coordinates, from 0 to 1, plus
 			// the grab offset.
-			upBoard.upgradeDrag.transform.position = new Vector3((float)Input.mousePosition.x / (float)Screen.width + upBoard.mouseShift.x, (float)Input.mousePosition.y / (float)Screen.height + upBoard.mouseShift.y, upBoard.upgradeDrag.transform.position.z);
+			upBoard.upgradeDrag.transform.position = new Vector3(Input.mousePosition.x / Screen.width + upBoard.mouseShift.x, Input.mousePosition.y / Screen.height + upBoard.mouseShift.y, upBoard.upgradeDrag.transform.position.z);
 		}
 		if (battleWaiting.mainPanel.activeSelf)
 		{
