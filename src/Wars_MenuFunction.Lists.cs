@@ -341,8 +341,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements  {
 			}
 			
 			if(!find){
-				Texture temp = shipIcon[i];
-				Resources.UnloadAsset( temp );
+				Resources.UnloadAsset( shipIcon[i] );
 				shipIcon.RemoveAt(i);
 				shipIconLoaded.RemoveAt(i);
 				// Stepping back after RemoveAt makes sure the element that slid into position i is
@@ -370,8 +369,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements  {
 		}
 		
 		if(!find){
-			Texture temp = shipIcon[icon];
-			Resources.UnloadAsset( temp );
+			Resources.UnloadAsset( shipIcon[icon] );
 			shipIcon.RemoveAt(icon);
 			shipIconLoaded.RemoveAt(icon);
 			

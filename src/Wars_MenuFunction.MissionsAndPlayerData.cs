@@ -396,14 +396,11 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 		// Builds "d h m s" text and leaves out any zero part. The plural suffix (sentence 279) is
 		// added only in EN and only for values above 1. For example, 90061 seconds gives 1 day, 1
 		// hour, 1 minute and 1 second, and 86400 gives 1 day alone.
-		string timestr;
 		int time = timestamp;
-		timestr = ( time / 86400 > 0 ? ( (time/86400) + dialogue.sentence[41] + ( (time / 86400) <= 1 ? "  " : ( dialogue.language == "EN" ? dialogue.sentence[279] : "  ") ) ) : string.Empty) +
+		return ( time / 86400 > 0 ? ( (time/86400) + dialogue.sentence[41] + ( (time / 86400) <= 1 ? "  " : ( dialogue.language == "EN" ? dialogue.sentence[279] : "  ") ) ) : string.Empty) +
 			((time % 86400) / 3600 > 0 ? (((time % 86400) / 3600)  + dialogue.sentence[42] + ( ((time % 86400)/3600) <= 1 ? "  " : ( dialogue.language == "EN" ? dialogue.sentence[279] : "  ")  ) ) : string.Empty ) + 
 			((time % 3600) / 60 > 0 ? (((time % 3600) / 60)  + dialogue.sentence[43] + ( ((time % 3600)/ 60) <= 1 ? "  " : ( dialogue.language == "EN" ? dialogue.sentence[279] : "  ") )) : string.Empty) 
 			+ (( time % 60 > 0 ) ? ((time % 60) + dialogue.sentence[44] + ( (time % 60) <= 1 ? "  " : ( dialogue.language == "EN" ? dialogue.sentence[279] : "  ") )) : string.Empty);
-		
-		return timestr;
 	}
 	
 	//RPC elements

@@ -280,9 +280,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
         wpInfo.dock = use;
         wpInfo.sets = sets;
 
-        int a = gunInfo.gunID;
-
-        wpInfo.mainIcon.texture = gunIcon[LoadGunIconWithIndex(a)];
+        wpInfo.mainIcon.texture = gunIcon[LoadGunIconWithIndex(gunInfo.gunID)];
         wpInfo.weaponName.text = gunInfo.gunName;
         wpInfo.level.text = gunInfo.level.ToString();
         wpInfo.angle.text = "~" + GunRange(gunInfo.gunID).ToString("F1");

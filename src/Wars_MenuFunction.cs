@@ -512,9 +512,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 		bool applied = false;
 		
 		for(int gun = 0 ; gun < dialogue.gunBuffer.Count ; gun++) {
-			GUNDATABUFFER target = dialogue.gunBuffer[gun];
-			
-			if(target.dock == buffer.dock){
+			if(dialogue.gunBuffer[gun].dock == buffer.dock){
 					if(dialogue.gunBuffer[gun].sets == buffer.sets){
 						dialogue.gunBuffer[gun] = buffer;
 						applied = true;
