@@ -451,7 +451,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 			if (pTime > 0)
 			{
 				pTime--;
-				pText.text = GetTimeFromTimeStamp(pTime);
+				pText.text = GetTimeFormTimeStamp(pTime);
 				if (pTime <= 0)
 				{
 					// When premium time runs out, the bar texture is detached before it is

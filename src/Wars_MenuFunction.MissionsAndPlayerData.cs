@@ -313,7 +313,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 		
 		
 		mission.briefing.text = dialogue.StringToLanguage (dialogue.sentence[missionData.nationMission[nation].missions[missNum].discription].Replace("\\n", "\n"));
-		mission.winLose.text = dialogue.sentence[116] + " : " + GetTimeFromTimeStamp(missionData.nationMission[nation].missions[missNum].missionTime) + "\n" + dialogue.sentence[119] + ( missionData.nationMission[nation].missions[missNum].stages[0].sunkAll ? ("\n" + dialogue.sentence[117] ) : string.Empty) ;
+		mission.winLose.text = dialogue.sentence[116] + " : " + GetTimeFormTimeStamp(missionData.nationMission[nation].missions[missNum].missionTime) + "\n" + dialogue.sentence[119] + ( missionData.nationMission[nation].missions[missNum].stages[0].sunkAll ? ("\n" + dialogue.sentence[117] ) : string.Empty) ;
 		
 		// The list is redrawn last because eligibility depends on currentDis, maxDis and nation,
 		// which are set above.
@@ -392,7 +392,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 	}
 	
 	//utils
-	private string GetTimeFromTimeStamp(int timestamp){
+	private string GetTimeFormTimeStamp(int timestamp){
 		// Builds "d h m s" text and leaves out any zero part. The plural suffix (sentence 279) is
 		// added only in EN and only for values above 1. For example, 90061 seconds gives 1 day, 1
 		// hour, 1 minute and 1 second, and 86400 gives 1 day alone.
@@ -426,7 +426,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements {
 				pBar.gameObject.SetActive(true);
 				pBar.LoadTexture(dialogue.language);
 				
-				pText.text = GetTimeFromTimeStamp(this.pTime);
+				pText.text = GetTimeFormTimeStamp(this.pTime);
 			}
 		}
 		else{
