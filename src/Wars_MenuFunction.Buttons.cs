@@ -44,7 +44,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					AdMobManager.instance.hide();
 					this.targetScene = "TitleWars";
 					this.dialogue.ResetSquad();
-					this.logoout = true;
+					this.loggedOut = true;
 					this.ClearScenePassData();
 					// The server is told to close the connection before box 181 is shown. The
 					// scene itself changes later, through changeScene and targetScene.
@@ -65,17 +65,17 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					// A new ship name must pass the login name rules and must not match a ship the
 					// player already owns. On failure the typed name is cleared and naming stops,
 					// and the error box (21 or 23) returns to naming when confirmed.
-					if (!Wars_LoginScene.CheckName(this.nameEnterd))
+					if (!Wars_LoginScene.CheckName(this.nameEntered))
 					{
 						this.ShowMessageBox(21, 2, true);
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.naming = false;
 						return;
 					}
-					if (!this.CheckOwnedShipName(this.nameEnterd))
+					if (!this.CheckOwnedShipName(this.nameEntered))
 					{
 						this.ShowMessageBox(23, 2, true);
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.naming = false;
 						return;
 					}
@@ -86,28 +86,28 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					// with the name, so the panel state must still be intact here.
 					base.networkView.RPC("PlayerRequestNewShip", RPCMode.Server, new object[]
 					{
-						this.nameEnterd,
+						this.nameEntered,
 						this.nationPanel.selectedNation,
 						this.nationPanel.dockUse,
 						this.dialogue.number
 					});
-					this.nameEnterd = string.Empty;
+					this.nameEntered = string.Empty;
 				}
 				else if (this.messageBuffer[0].message == 54)
 				{
 					// This runs the same name checks as box 18, but the request goes out later,
 					// after box 24 is shown. The name is kept for that request.
-					if (!Wars_LoginScene.CheckName(this.nameEnterd))
+					if (!Wars_LoginScene.CheckName(this.nameEntered))
 					{
 						this.ShowMessageBox(56, 2, true);
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.naming = false;
 						return;
 					}
-					if (!this.CheckOwnedShipName(this.nameEnterd))
+					if (!this.CheckOwnedShipName(this.nameEntered))
 					{
 						this.ShowMessageBox(55, 2, true);
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.naming = false;
 						return;
 					}
@@ -122,7 +122,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				}
 				else if (this.messageBuffer[0].message == 22)
 				{
-					if (!Wars_LoginScene.CheckName(this.nameEnterd))
+					if (!Wars_LoginScene.CheckName(this.nameEntered))
 					{
 						this.ShowMessageBox(21, 2, true);
 						this.naming = false;
@@ -133,7 +133,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					this.naming = false;
 					base.networkView.RPC("PlayerApplyNewName", RPCMode.Server, new object[]
 					{
-						this.nameEnterd,
+						this.nameEntered,
 						this.dialogue.number
 					});
 				}
@@ -141,7 +141,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				{
 					// Selling a ship of level 9 or higher needs the four-digit code from box 300
 					// typed back. A mismatch shows 301 and sends nothing.
-					if (this.nameEnterd != this.confirmSellShip)
+					if (this.nameEntered != this.confirmSellShip)
 					{
 						this.naming = false;
 						this.ClearTopMessage();
@@ -183,7 +183,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 						// leading zeros are kept.
 						this.confirmSellShip = global::UnityEngine.Random.Range(0, 9).ToString() + global::UnityEngine.Random.Range(0, 9).ToString() + global::UnityEngine.Random.Range(0, 9).ToString() + global::UnityEngine.Random.Range(0, 9).ToString();
 						this.ShowMessageBox(300, 3, true, this.confirmSellShip);
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.naming = true;
 					}
 				}
@@ -218,45 +218,45 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				else if (this.messageBuffer[0].message == 326)
 				{
 					this.ClearTopMessage();
-					if (!Wars_LoginScene.CheckName(this.nameEnterd))
+					if (!Wars_LoginScene.CheckName(this.nameEntered))
 					{
 						this.naming = false;
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.ShowMessageBox(333, 2, true);
 						return;
 					}
 					this.ShowMessageBox(318, 1, true);
 					base.networkView.RPC("PlayerCreateSquadRequest", RPCMode.Server, new object[]
 					{
-						this.nameEnterd,
+						this.nameEntered,
 						Wars_SceneElements.dockUse,
 						Wars_SceneElements.docks[Wars_SceneElements.dockUse].shipID,
 						this.dialogue.number
 					});
 					this.naming = false;
-					this.nameEnterd = string.Empty;
+					this.nameEntered = string.Empty;
 				}
 				else if (this.messageBuffer[0].message == 328)
 				{
 					this.ClearTopMessage();
 					// The squad id is parsed with int.Parse only after CheckSquadID accepts the
 					// text, so a bad id never reaches the parse.
-					if (!this.CheckSquadID(this.nameEnterd))
+					if (!this.CheckSquadID(this.nameEntered))
 					{
 						this.naming = false;
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.ShowMessageBox(329, 2, true);
 						return;
 					}
 					base.networkView.RPC("PlayerJoinSquad", RPCMode.Server, new object[]
 					{
-						int.Parse(this.nameEnterd),
+						int.Parse(this.nameEntered),
 						Wars_SceneElements.dockUse,
 						Wars_SceneElements.docks[Wars_SceneElements.dockUse].shipID,
 						this.dialogue.number
 					});
 					this.naming = false;
-					this.nameEnterd = string.Empty;
+					this.nameEntered = string.Empty;
 				}
 				else if (this.messageBuffer[0].message == 170)
 				{
@@ -316,10 +316,10 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				}
 				else if (this.messageBuffer[0].message == 330)
 				{
-					if (!Wars_LoginScene.CheckName(this.nameEnterd))
+					if (!Wars_LoginScene.CheckName(this.nameEntered))
 					{
 						this.ShowMessageBox(21, 2, true);
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.naming = false;
 						return;
 					}
@@ -327,11 +327,11 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					this.naming = false;
 					base.networkView.RPC("InvitePlayerToSquad", RPCMode.Server, new object[]
 					{
-						this.nameEnterd,
+						this.nameEntered,
 						this.dialogue.squad.sqNum,
 						this.dialogue.number
 					});
-					this.nameEnterd = string.Empty;
+					this.nameEntered = string.Empty;
 				}
 				else if (this.messageBuffer[0].message == 23 || this.messageBuffer[0].message == 56)
 				{
@@ -378,17 +378,17 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				}
 				else if (this.messageBuffer[0].message == 127)
 				{
-					if (!Wars_LoginScene.CheckName(this.nameEnterd))
+					if (!Wars_LoginScene.CheckName(this.nameEntered))
 					{
 						this.ShowMessageBox(56, 2, true);
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.naming = false;
 						return;
 					}
-					if (!this.CheckOwnedShipName(this.nameEnterd))
+					if (!this.CheckOwnedShipName(this.nameEntered))
 					{
 						this.ShowMessageBox(55, 2, true);
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.naming = false;
 						return;
 					}
@@ -403,25 +403,25 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					{
 						this.shop.shopLevel,
 						this.shop.shopClick,
-						this.nameEnterd,
+						this.nameEntered,
 						this.platform,
 						this.dialogue.number
 					});
-					this.nameEnterd = string.Empty;
+					this.nameEntered = string.Empty;
 				}
 				else if (this.messageBuffer[0].message == 239)
 				{
-					if (!Wars_LoginScene.CheckName(this.nameEnterd))
+					if (!Wars_LoginScene.CheckName(this.nameEntered))
 					{
 						this.ShowMessageBox(56, 2, true);
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.naming = false;
 						return;
 					}
-					if (!this.CheckOwnedShipName(this.nameEnterd))
+					if (!this.CheckOwnedShipName(this.nameEntered))
 					{
 						this.ShowMessageBox(55, 2, true);
-						this.nameEnterd = string.Empty;
+						this.nameEntered = string.Empty;
 						this.naming = false;
 						return;
 					}
@@ -431,12 +431,12 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					base.networkView.RPC("PlayerRequestShipName", RPCMode.Server, new object[]
 					{
 						Wars_SceneElements.dockUse,
-						this.nameEnterd,
+						this.nameEntered,
 						this.dialogue.number
 					});
 					// Renaming closes the modification panel and resets its tabs the same way as
 					// button 34, with Status shown as selected.
-					this.nameEnterd = string.Empty;
+					this.nameEntered = string.Empty;
 					this.modPanel.mainPanel.SetActive(false);
 					this.blackScreen.gameObject.SetActive(false);
 					this.modPanel.lastPanel.SetActive(false);
@@ -530,7 +530,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 			}
 			else if (this.messageBuffer[0].message == 239)
 			{
-				this.nameEnterd = string.Empty;
+				this.nameEntered = string.Empty;
 				this.naming = false;
 				this.ClearTopMessage();
 			}
@@ -574,7 +574,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 			else
 			{
 				this.naming = false;
-				this.nameEnterd = string.Empty;
+				this.nameEntered = string.Empty;
 				this.ClearTopMessage();
 			}
 		}
@@ -590,9 +590,9 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				this.clickButton[108].gameObject.SetActive(false);
 				// The field is cleared before Destroy runs, so nothing reads the board after it is
 				// released. The assets it held are then unloaded.
-				GameObject gameObject = this.rewardBoard;
+				GameObject board = this.rewardBoard;
 				this.rewardBoard = null;
-				UnityEngine.Object.Destroy(gameObject);
+				UnityEngine.Object.Destroy(board);
 				this.blackScreen.gameObject.SetActive(false);
 				Resources.UnloadUnusedAssets();
 			}
@@ -871,12 +871,12 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 						// and dividing by the screen size gives viewport coordinates. For example,
 						// width 800 with inset x 100 and width 50 gives (150 + 400) / 800 =
 						// 0.6875, the right edge of the icon.
-						this.wpInfo.shellSelect.transform.position = new Vector3((this.wpInfo.typeAIcon.pixelInset.x + this.wpInfo.typeAIcon.pixelInset.width + (float)Screen.width / 2f) / (float)Screen.width, (this.wpInfo.typeAIcon.pixelInset.y + this.wpInfo.typeAIcon.pixelInset.height / 2f + (float)Screen.height / 2f) / (float)Screen.height, this.wpInfo.shellSelect.transform.position.z);
+						this.wpInfo.shellSelect.transform.position = new Vector3((this.wpInfo.typeAIcon.pixelInset.x + this.wpInfo.typeAIcon.pixelInset.width + Screen.width / 2f) / Screen.width, (this.wpInfo.typeAIcon.pixelInset.y + this.wpInfo.typeAIcon.pixelInset.height / 2f + Screen.height / 2f) / Screen.height, this.wpInfo.shellSelect.transform.position.z);
 						this.wpInfo.aTypeChange = true;
 					}
 					else if (button == 52)
 					{
-						this.wpInfo.shellSelect.transform.position = new Vector3((this.wpInfo.typeBIcon.pixelInset.x + this.wpInfo.typeBIcon.pixelInset.width + (float)Screen.width / 2f) / (float)Screen.width, (this.wpInfo.typeBIcon.pixelInset.y + this.wpInfo.typeBIcon.pixelInset.height / 2f + (float)Screen.height / 2f) / (float)Screen.height, this.wpInfo.shellSelect.transform.position.z);
+						this.wpInfo.shellSelect.transform.position = new Vector3((this.wpInfo.typeBIcon.pixelInset.x + this.wpInfo.typeBIcon.pixelInset.width + Screen.width / 2f) / Screen.width, (this.wpInfo.typeBIcon.pixelInset.y + this.wpInfo.typeBIcon.pixelInset.height / 2f + Screen.height / 2f) / Screen.height, this.wpInfo.shellSelect.transform.position.z);
 						this.wpInfo.aTypeChange = false;
 					}
 					this.wpInfo.shellSelect.SetActive(true);
@@ -1128,32 +1128,32 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					// This auto-fills the upgrade material slots. upgradeIcon[2..] pair with
 					// assignRequired[0..]. Each empty slot takes the first dock holding that ship
 					// type that is not the upgrading dock and not already used.
-					for (int l = 2; l < this.upBoard.upgradeIcon.Length; l++)
+					for (int icon = 2; icon < this.upBoard.upgradeIcon.Length; icon++)
 					{
-						if (this.upBoard.assignRequired[l - 2] == -1)
+						if (this.upBoard.assignRequired[icon - 2] == -1)
 						{
-							for (int m = 0; m < Wars_SceneElements.docks.Length; m++)
+							for (int dock = 0; dock < Wars_SceneElements.docks.Length; dock++)
 							{
-								if (Wars_SceneElements.docks[m].ship != null && Wars_SceneElements.docks[m].shipID == this.upBoard.upgradeIcon[l].number && m != Wars_SceneElements.dockUse && !this.upBoard.dockUsed[m] && this.upBoard.assignRequired[l - 2] == -1)
+								if (Wars_SceneElements.docks[dock].ship != null && Wars_SceneElements.docks[dock].shipID == this.upBoard.upgradeIcon[icon].number && dock != Wars_SceneElements.dockUse && !this.upBoard.dockUsed[dock] && this.upBoard.assignRequired[icon - 2] == -1)
 								{
-									int requiredSlot = l - 2;
-									this.upBoard.upgradeIcon[l].slotDisplay.guiTexture.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-									this.upBoard.upgradeIcon[l].slotName.text = Wars_SceneElements.docks[m].shipName;
-									this.upBoard.upgradeIcon[l].slotName.color = Color.white;
-									this.upBoard.upgradeIcon[l].slotLevel.text = "Lv " + Wars_SceneElements.docks[m].level;
-									this.upBoard.upgradeIcon[l].slotLevel.color = Color.red;
+									int requiredSlot = icon - 2;
+									this.upBoard.upgradeIcon[icon].slotDisplay.guiTexture.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+									this.upBoard.upgradeIcon[icon].slotName.text = Wars_SceneElements.docks[dock].shipName;
+									this.upBoard.upgradeIcon[icon].slotName.color = Color.white;
+									this.upBoard.upgradeIcon[icon].slotLevel.text = "Lv " + Wars_SceneElements.docks[dock].level;
+									this.upBoard.upgradeIcon[icon].slotLevel.color = Color.red;
 									// The material list shows five rows from listStart. A dock
 									// assigned as material is greyed out only if its row is
 									// currently visible.
-									int listSlot = m - this.upBoard.listStart;
-									if (m < this.upBoard.listStart + 5 && m >= this.upBoard.listStart)
+									int listSlot = dock - this.upBoard.listStart;
+									if (dock < this.upBoard.listStart + 5 && dock >= this.upBoard.listStart)
 									{
 										this.upBoard.shipSelectList[listSlot].slotDisplay.guiTexture.color = new Color(0.15f, 0.15f, 0.15f, 0.15f);
 										this.upBoard.shipSelectList[listSlot].slotName.color = new Color(0.1f, 0.1f, 0.1f, 1f);
 										this.upBoard.shipSelectList[listSlot].slotLevel.color = new Color(0.1f, 0.1f, 0.1f, 1f);
 									}
-									this.upBoard.dockUsed[m] = true;
-									this.upBoard.assignRequired[requiredSlot] = m;
+									this.upBoard.dockUsed[dock] = true;
+									this.upBoard.assignRequired[requiredSlot] = dock;
 									break;
 								}
 							}
@@ -1167,12 +1167,12 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					// are then checked.
 					int requiredCount = 0;
 					int assignedCount = 0;
-					for (int n = 2; n < this.upBoard.upgradeIcon.Length; n++)
+					for (int icon = 2; icon < this.upBoard.upgradeIcon.Length; icon++)
 					{
-						if (this.upBoard.upgradeIcon[n].number != -1)
+						if (this.upBoard.upgradeIcon[icon].number != -1)
 						{
 							requiredCount++;
-							if (this.upBoard.assignRequired[n - 2] != -1)
+							if (this.upBoard.assignRequired[icon - 2] != -1)
 							{
 								assignedCount++;
 							}
@@ -1626,10 +1626,10 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 					// Renaming costs 2.5% of the ship's price, truncated, plus 1. For example, a
 					// price of 10000 gives 250 + 1 = 251. The amount is placed inside box 239
 					// followed by ")".
-					if (this.moneyN >= (int)((float)Wars_SceneElements.docks[Wars_SceneElements.dockUse].data.shipData.shipData[0].cost * 0.025f) + 1)
+					if (this.moneyN >= (int)(Wars_SceneElements.docks[Wars_SceneElements.dockUse].data.shipData.shipData[0].cost * 0.025f) + 1)
 					{
-						this.nameEnterd = string.Empty;
-						this.ShowMessageBox(239, 3, true, (int)((float)Wars_SceneElements.docks[Wars_SceneElements.dockUse].data.shipData.shipData[0].cost * 0.025f) + 1 + ")");
+						this.nameEntered = string.Empty;
+						this.ShowMessageBox(239, 3, true, (int)(Wars_SceneElements.docks[Wars_SceneElements.dockUse].data.shipData.shipData[0].cost * 0.025f) + 1 + ")");
 						this.naming = true;
 					}
 					else
@@ -1683,7 +1683,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				{
 					// Research costs 1.25 times the REXP used, truncated. For example, 400 REXP
 					// needs 500 money.
-					if ((int)((float)this.r_researchBorad.i_useREXP * 1.25f) > this.moneyN)
+					if ((int)(this.r_researchBorad.i_useREXP * 1.25f) > this.moneyN)
 					{
 						this.ShowMessageBox(26, 2, true);
 					}
@@ -1717,7 +1717,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				if (Wars_SceneElements.dockUse != -1)
 				{
 					this.ShowMessageBox(326, 3, true);
-					this.nameEnterd = string.Empty;
+					this.nameEntered = string.Empty;
 					this.naming = true;
 				}
 				else
@@ -1730,7 +1730,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				if (Wars_SceneElements.dockUse != -1)
 				{
 					this.ShowMessageBox(328, 3, true);
-					this.nameEnterd = string.Empty;
+					this.nameEntered = string.Empty;
 					this.naming = true;
 				}
 				else
@@ -1745,7 +1745,7 @@ public partial class Wars_MenuFunction : Wars_SceneElements
 				if (this.dialogue.squad.playerPos == 0)
 				{
 					this.ShowMessageBox(330, 3, true);
-					this.nameEnterd = string.Empty;
+					this.nameEntered = string.Empty;
 					this.naming = true;
 				}
 				else if (Wars_SceneElements.dockUse == -1)
